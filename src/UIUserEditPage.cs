@@ -174,6 +174,7 @@ public class UIUserEditPage : MonoBehaviour
         saveBtn.onClick.AddListener(() => { OnSaveBtnClick(); });
         deleteBtn.onClick.AddListener(() => { OnDeleteBtnClick(); });
         cancalBtn.onClick.AddListener(() => { OnCancelBtnClick(); });
+        intoForm.onClick.AddListener(openprintPage);
 
     }
     /// <summary>

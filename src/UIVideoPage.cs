@@ -139,7 +139,7 @@ public class UIVideoPage: MonoBehaviour
         _wmVideoListSY = this.transform.Find("VideoPlayPageSY/wm/videoList/Scroll View/Viewport/Content");
         _fullVideoListSY = this.transform.Find("VideoPlayPageSY/fm/videoList/Scroll View/Viewport/Content");
         playManagerRS = this.transform.Find("VideoPlayPageRS").GetComponent<VideoPlayManager>();
-        playManagerSY = this.transform.Find("VideoPlayPageRS").GetComponent<VideoPlayManager>();
+        playManagerSY = this.transform.Find("VideoPlayPageSY").GetComponent<VideoPlayManager>();
     }
 
     /// <summary>

@@ -3,10 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using モ.Entity;
-using モ.Sdk.Manage;
 using モ.UI;
-using モ.Util;
 using LitJson;
 using Scripts.Entity;
 using UnityEngine;

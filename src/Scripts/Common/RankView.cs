@@ -1,10 +1,7 @@
 #region
 
 using System.Collections.Generic;
-using モ.Entity;
-using モ.Sdk.Manage;
 using モ.UI;
-using モ.Util;
 using LitJson;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,8 +1,6 @@
 #region
 
-using モ.Entity;
 using モ.Sdk;
-using モ.Util;
 using LitJson;
 using UnityEngine;
 

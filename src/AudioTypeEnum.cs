@@ -1,0 +1,7 @@
+/// <summary>
+/// Kinds of sound AudioMag plays.
+/// </summary>
+public enum AudioTypeEnum
+{
+    Btn,
+}

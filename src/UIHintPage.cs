@@ -1,0 +1,34 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// A message pop-up: a panel with the message and a close button. Every message is logged too.
+/// </summary>
+public class UIHintPage : UnitySingleton<UIHintPage>
+{
+    // Expects: panel (the pop-up, a child; this object stays active), messageText, closeBtn.
+    public GameObject panel;
+    public Text messageText;
+    public Button closeBtn;
+
+    void Start()
+    {
+        if (closeBtn != null)
+            closeBtn.onClick.AddListener(OnCloseBtn);
+    }
+
+    public void ShowMessage(string message)
+    {
+        Debug.Log(message);
+        if (panel == null)
+            return;
+        messageText.text = message;
+        panel.SetActive(true);
+    }
+
+    private void OnCloseBtn()
+    {
+        AudioMag.Instance().PlayAudio(AudioTypeEnum.Btn, "MenuSelectionButtonSoundEffects");
+        panel.SetActive(false);
+    }
+}

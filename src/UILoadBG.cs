@@ -1,0 +1,18 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The loading background shown while MainScene starts; MenuScene hides BG once it is ready.
+/// </summary>
+public class UILoadBG : MonoBehaviour
+{
+    // Expects: BG (the background image).
+    public static UILoadBG ins;
+
+    public Image BG;
+
+    private void Awake()
+    {
+        ins = this;
+    }
+}
