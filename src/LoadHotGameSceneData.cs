@@ -24,7 +24,7 @@ public class LoadHotGameSceneData : MonoBehaviour
         byte[] bytes = new byte[1024];
         int length = (int)fs.Length;
         fs.Read(bytes, 0, length);
-        string[] gameData = System.Text.Encoding.UTF8.GetString(bytes).Split(',');
+        string[] gameData = System.Text.Encoding.UTF8.GetString(bytes, 0, length).Split(',');
         Debug.Log(gameData[0]);
         Debug.Log(gameData[1]);
         // Add throws if a key is already in the map, for example when Load runs twice without

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using LitJson;
 using Scripts.Common;
@@ -34,6 +35,11 @@ public class SQSeverDataManager : UnitySingleton<SQSeverDataManager>
 
     private static readonly HttpClient http = new HttpClient();
     private int pending;
+
+    /// <summary>
+    /// Requests whose answer has not come back yet; the host lets them arrive before it runs a frame.
+    /// </summary>
+    public static int InFlight;
 
     /// <summary>
     /// True from sending a request until its reply has been handled or its failure shown.
@@ -259,7 +265,9 @@ public class SQSeverDataManager : UnitySingleton<SQSeverDataManager>
         string url = ServerUrl + action;
         string json = body.ToJson();
         Debug.Log("请求 " + url);
+        Interlocked.Increment(ref InFlight);
         Task<string> task = Task.Run(() => Post(url, json));
+        task.ContinueWith(_ => Interlocked.Decrement(ref InFlight));
         StartCoroutine(WaitReply(action, task, onReply));
     }
 

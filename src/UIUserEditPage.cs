@@ -68,8 +68,8 @@ public class UIUserEditPage : MonoBehaviour
     void Start()
     {
         // 设置线段数量
-        LeftEyeLineRenderer.positionCount = 8;
-        RightEyeLineRenderer.positionCount = 8;
+        LeftEyeLineRenderer.positionCount = 9;
+        RightEyeLineRenderer.positionCount = 9;
 
         LeftLineRenderer.positionCount = 6;
         RightLineRenderer.positionCount = 6;

@@ -301,12 +301,12 @@ public class UIVideoPage: MonoBehaviour
                 {
                     videoListRS.Add(filePath);
                 }
-                // Directory.GetFiles joins the folder and the file name with a backslash, while
-                // Application.dataPath uses forward slashes, so on Windows element 1 is the file
-                // name. Dropping the last four characters removes ".mp4" or ".mov", e.g.
+                // Directory.GetFiles joins the folder and the file name with the host's separator
+                // (a backslash on Windows), so the last element is the file name. Dropping the last
+                // four characters removes ".mp4" or ".mov", e.g.
                 // "C:/App/Game_Data/VideosRS\intro.mp4" gives "intro".
-                string[] name = filePath.Substring(0, filePath.Length - 4).Split('\\');//字符串切割 把名字取出来
-                string videoName = name[1];
+                string[] name = filePath.Substring(0, filePath.Length - 4).Split(Path.DirectorySeparatorChar);//字符串切割 把名字取出来
+                string videoName = name[name.Length - 1];
                 GameObject wmVideoRS = Instantiate(wmVideoItem, _wmVideoListRS.transform);
                 GameObject fmVideoRS = Instantiate(fmVideoItem, _fullVideoListRS.transform);
                 Button playBtnwmRS = wmVideoRS.transform.Find("playBtn").GetComponent<Button>();
@@ -373,8 +373,8 @@ public class UIVideoPage: MonoBehaviour
                 {
                     videoListSY.Add(filePath);
                 }
-                string[] name = filePath.Substring(0, filePath.Length - 4).Split('\\');//字符串切割 把名字取出来
-                string videoName = name[1];
+                string[] name = filePath.Substring(0, filePath.Length - 4).Split(Path.DirectorySeparatorChar);//字符串切割 把名字取出来
+                string videoName = name[name.Length - 1];
                 GameObject wmVideoSY = Instantiate(wmVideoItem, _wmVideoListSY.transform);
                 GameObject fmVideoSY = Instantiate(fmVideoItem, _fullVideoListSY.transform);
                 Button playBtnwmSY = wmVideoSY.transform.Find("playBtn").GetComponent<Button>();
@@ -427,8 +427,8 @@ public class UIVideoPage: MonoBehaviour
         {
             // The name is taken the same way as during the first load, so the cached paths must
             // keep the same form.
-            string[] name = filePath.Substring(0, filePath.Length - 4).Split('\\');//字符串切割 把名字取出来
-            string videoName = name[1];
+            string[] name = filePath.Substring(0, filePath.Length - 4).Split(Path.DirectorySeparatorChar);//字符串切割 把名字取出来
+            string videoName = name[name.Length - 1];
             GameObject wmVideoRS = Instantiate(wmVideoItem, _wmVideoListRS.transform);
             GameObject fmVideoRS = Instantiate(fmVideoItem, _fullVideoListRS.transform);
             Button playBtnwmRS = wmVideoRS.transform.Find("playBtn").GetComponent<Button>();
@@ -468,8 +468,8 @@ public class UIVideoPage: MonoBehaviour
         //SY的重新生成
         foreach (var filePath in videoListSY)
         {
-            string[] name = filePath.Substring(0, filePath.Length - 4).Split('\\');//字符串切割 把名字取出来
-            string videoName = name[1];
+            string[] name = filePath.Substring(0, filePath.Length - 4).Split(Path.DirectorySeparatorChar);//字符串切割 把名字取出来
+            string videoName = name[name.Length - 1];
             GameObject wmVideoSY = Instantiate(wmVideoItem, _wmVideoListSY.transform);
             GameObject fmVideoSY = Instantiate(fmVideoItem, _fullVideoListSY.transform);
             Button playBtnwmSY = wmVideoSY.transform.Find("playBtn").GetComponent<Button>();

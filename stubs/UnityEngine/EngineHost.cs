@@ -1,6 +1,6 @@
 // Stand-in for the Unity player loop: the host's entry. The host builds objects, then runs frames:
 //   EngineHost.Frames(n, dt)  each frame: Time advances by dt*timeScale; pending Awake/Start;
-//   FixedUpdate (per fixedDeltaTime of scaled time); Update; coroutines; FrameTick; LateUpdate;
+//   FixedUpdate and the physics step (per fixedDeltaTime of scaled time); Update; coroutines; FrameTick; LateUpdate;
 //   end-of-frame destroys; input "down"/"up" flags cleared.
 // Prefabs outside the scene: EngineHost.MakeAsset(new GameObject("X")) takes an object (and its
 // children) out of the scene without messages; add components after, so no Awake runs. Such an
@@ -69,7 +69,7 @@ namespace UnityEngine
             {
                 fixedTime += fixedStep;
                 Time.inFixed = true;
-                try { Each("FixedUpdate"); } finally { Time.inFixed = false; }
+                try { Each("FixedUpdate"); Rigidbody.Step((float)fixedStep); } finally { Time.inFixed = false; }
             }
             RunStarts();
             Each("Update");

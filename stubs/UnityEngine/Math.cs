@@ -76,8 +76,8 @@ namespace UnityEngine
                 double X = x, Y = y, Z = z, W = w;
                 double m12 = 2 * (Y * Z - W * X), m02 = 2 * (X * Z + W * Y), m22 = 1 - 2 * (X * X + Y * Y);
                 double m10 = 2 * (X * Y + W * Z), m11 = 1 - 2 * (X * X + Z * Z), m00 = 1 - 2 * (Y * Y + Z * Z), m01 = 2 * (X * Y - W * Z);
-                double sx = Math.Clamp(-m12, -1, 1), ex = Math.Asin(sx), ey, ez;
-                if (Math.Abs(sx) < 0.999999) { ey = Math.Atan2(m02, m22); ez = Math.Atan2(m10, m11); }
+                double sx = -m12, cx = Math.Sqrt(m02 * m02 + m22 * m22), ex = Math.Atan2(sx, cx), ey, ez;
+                if (cx > 1e-6) { ey = Math.Atan2(m02, m22); ez = Math.Atan2(m10, m11); }
                 else { ey = Math.Atan2(m01 * Math.Sign(sx), m00); ez = 0; }
                 return new Vector3(Wrap(ex * 180 / Math.PI), Wrap(ey * 180 / Math.PI), Wrap(ez * 180 / Math.PI));
             }
@@ -166,7 +166,7 @@ namespace UnityEngine
     public static class Mathf
     {
         public const float PI = (float)Math.PI;
-        public const float Deg2Rad = PI / 180f, Rad2Deg = 180f / PI;
+        public const float Deg2Rad = PI / 180f;
         public static float Abs(float f) => Math.Abs(f);
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
         public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;

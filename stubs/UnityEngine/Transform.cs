@@ -82,7 +82,7 @@ namespace UnityEngine
         internal void Detach() { if (parentT != null) parentT.children.Remove(this); else Engine.roots.Remove(go); }
         void Attach() { if (parentT != null) parentT.children.Add(this); else if (!go.asset) Engine.roots.Add(go); }
 
-        public int GetSiblingIndex() => parentT != null ? children.IndexOf(this) : Engine.roots.IndexOf(go);
+        public int GetSiblingIndex() => parentT != null ? parentT.children.IndexOf(this) : Engine.roots.IndexOf(go);
         public void SetSiblingIndex(int index)
         {
             if (parentT != null) { parentT.children.Remove(this); parentT.children.Insert(Mathf.Clamp(index, 0, parentT.children.Count), this); }

@@ -1,7 +1,7 @@
 // Stand-in for Unity's physics (UnityEngine: Collider, BoxCollider, Collision, ContactPoint, Ray,
 // RaycastHit, Physics.Raycast, Rigidbody, ForceMode). Raycasts are real (against enabled
-// BoxColliders on active objects); bodies keep their state, nothing is simulated. Contacts and
-// triggers are delivered by the host with SendMessage.
+// BoxColliders on active objects); a non-kinematic body moves by its velocity, nothing else is
+// simulated (no gravity, no collisions). Contacts and triggers are delivered by the host with SendMessage.
 using System;
 
 namespace UnityEngine
@@ -132,6 +132,16 @@ namespace UnityEngine
                 case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
                 case ForceMode.Impulse: velocity += force / mass; break;
                 case ForceMode.VelocityChange: velocity += force; break;
+            }
+        }
+
+        // The physics step after FixedUpdate: a non-kinematic body moves by its velocity (no gravity, no collisions).
+        internal static void Step(float dt)
+        {
+            foreach (Object o in Engine.FindAll(typeof(Rigidbody)))
+            {
+                var body = (Rigidbody)o;
+                if (!body.isKinematic && body.velocity != Vector3.zero) body.transform.position += body.velocity * dt;
             }
         }
     }
