@@ -157,6 +157,14 @@ namespace Example
             Input.SetButton(name, false);
         }
 
+        const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+
+        /// <summary>Every type of the program, the stand-ins and the host, for `set` and `call`.</summary>
+        static IEnumerable<System.Type> AllTypes()
+        {
+            return AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch { return new System.Type[0]; } });
+        }
+
         /// <summary>set Type.member VALUE: a field or property of the scene's first Type component, or a static one.</summary>
         static void Set(string rest)
         {
@@ -164,10 +172,8 @@ namespace Example
             string target = at < 0 ? rest : rest.Substring(0, at);
             string text = at < 0 ? "" : rest.Substring(at + 1);
             int dot = target.LastIndexOf('.');
-            var type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch { return new System.Type[0]; } })
-                .First(t => t.Name == target.Substring(0, dot) || t.FullName == target.Substring(0, dot));
+            var type = AllTypes().First(t => t.Name == target.Substring(0, dot) || t.FullName == target.Substring(0, dot));
             string member = target.Substring(dot + 1);
-            const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
             var field = type.GetField(member, all);
             var prop = field == null ? type.GetProperty(member, all) : null;
             bool isStatic = field != null ? field.IsStatic : prop.GetGetMethod(true)?.IsStatic ?? prop.GetSetMethod(true).IsStatic;
@@ -233,8 +239,7 @@ namespace Example
         {
             string[] w = rest.Split(' ');
             string[] names = w[0].Split('.');
-            var types = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch { return new System.Type[0]; } }).ToArray();
-            const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+            var types = AllTypes().ToArray();
             System.Type type = null;
             int n = 0;
             while (type == null && ++n < names.Length)

@@ -1,40 +1,15 @@
-using System;
 using System.IO;
 using Example;
 using PlayBowing;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
-public class BowlingTests : IDisposable
+public class BowlingTests : SceneTest
 {
     static readonly string BodyFile = Input("bowling-body.txt");
 
-    public BowlingTests()
-    {
-        Host.Open("bowling");
-    }
+    public BowlingTests() : base("bowling") { }
 
-    public void Dispose()
-    {
-        Host.Close();
-    }
-
-    static string Input(string name)
-    {
-        var dir = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!File.Exists(Path.Combine(dir.FullName, "example", "input", name))) dir = dir.Parent;
-        return Path.Combine(dir.FullName, "example", "input", name);
-    }
-
-    static void Run(string line)
-    {
-        var output = new StringWriter();
-        Host.Execute(line, output);
-        Assert.Equal("", output.ToString());
-    }
-
-    static string Text(string path) { return Host.Find(path).GetComponent<Text>().text; }
     static string Material(string path) { return Host.Find(path).GetComponent<MeshRenderer>().sharedMaterial.name; }
     static GameManager Game { get { return UnitySingleton<GameManager>.Instance; } }
 

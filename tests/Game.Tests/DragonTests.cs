@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -7,39 +6,25 @@ using cyvino;
 using Dreamteck.Splines;
 using Example;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
-public class DragonTests : IDisposable
+public class DragonTests : SceneTest
 {
     const string MapPlayer = "mapScene/zijidiziyuan/Player/mapPlayer";
     const string Shots = "fightScene/fightPlayer/fightPlayerEffect/";
     static readonly string UserFile = Path.Combine(Directory.GetCurrentDirectory(), "Game", "User.txt");
 
-    public void Dispose()
+    public DragonTests() : base(null) { }
+
+    public override void Dispose()
     {
-        Host.Close();
+        base.Dispose();
         if (File.Exists(UserFile)) File.Delete(UserFile);
-    }
-
-    static string Input(string name)
-    {
-        var dir = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!File.Exists(Path.Combine(dir.FullName, "example", "input", name))) dir = dir.Parent;
-        return Path.Combine(dir.FullName, "example", "input", name);
-    }
-
-    static void Run(string line)
-    {
-        var output = new StringWriter();
-        Host.Execute(line, output);
-        Assert.Equal("", output.ToString());
     }
 
     static ZEDManager Zed { get { return UnityEngine.Object.FindObjectOfType<ZEDManager>(); } }
     static Transform Player { get { return Host.Find("mapScene/zijidiziyuan/Player").transform; } }
     static string Bar(string path) { return Host.Find(path + "/xuetiao/text").GetComponent<TextMesh>().text; }
-    static string Text(string path) { return Host.Find(path).GetComponent<Text>().text; }
     static bool Shown(string path) { return Host.Find(path).activeSelf; }
     static string Dragon(int k) { return "fightScene/enemy/dragons/Dragon_" + k + "(Clone)"; }
 

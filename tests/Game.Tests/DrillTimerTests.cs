@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Example;
@@ -7,34 +6,16 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class DrillTimerTests : IDisposable
+public class DrillTimerTests : SceneTest
 {
     const string Recorded = "训练已记录：张子轩";
-    readonly List<string> log = new List<string>();
-    readonly List<string> exceptions = new List<string>();
 
-    public DrillTimerTests()
+    public DrillTimerTests() : base("menu")
     {
-        Application.logMessageReceived += Log;
-        Host.Open("menu");
         Host.Frames(2);
     }
 
-    public void Dispose()
-    {
-        Application.logMessageReceived -= Log;
-        Host.Close();
-    }
-
-    void Log(string condition, string stackTrace, LogType type)
-    {
-        log.Add(condition);
-        if (type == LogType.Exception) exceptions.Add(condition);
-    }
-
     static DrillSettingData Drill { get { return DrillSettingData.INSTANCE; } }
-    static bool On(string path) { return Host.Find(path).activeInHierarchy; }
-    static string Text(string path) { return Host.Find(path).GetComponent<Text>().text; }
     int Count(string start) { return log.Count(l => l.StartsWith(start)); }
 
     /// <summary>张子轩 (row 0) starts a drill and the launcher sets its times and the countdown.</summary>

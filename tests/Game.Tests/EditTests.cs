@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using Example;
@@ -9,38 +8,14 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>The record-editing page (UIUserEditPage) of the menu scene, on the server stand-in.</summary>
-public class EditTests : IDisposable
+public class EditTests : SceneTest
 {
     const string Page = "Menu/UserListPage/CompileUserInfo";
     const string Form = Page + "/FormBg/Scroll View/Viewport/Content/Form";
-    readonly List<string> log = new List<string>();
-    readonly List<string> exceptions = new List<string>();
 
-    public EditTests()
+    public EditTests() : base("menu", ChineseCulture)
     {
-        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = new CultureInfo("zh-CN");
-        Application.logMessageReceived += Log;
-        Host.Open("menu");
         Host.Frames(2);
-    }
-
-    public void Dispose()
-    {
-        Application.logMessageReceived -= Log;
-        Host.Close();
-    }
-
-    void Log(string condition, string stackTrace, LogType type)
-    {
-        log.Add(condition);
-        if (type == LogType.Exception) exceptions.Add(condition);
-    }
-
-    static void Run(string line)
-    {
-        var output = new StringWriter();
-        Host.Execute(line, output);
-        Assert.Equal("", output.ToString());
     }
 
     /// <summary>Frames until the replies (doctors, then records) have been handled.</summary>
@@ -67,7 +42,7 @@ public class EditTests : IDisposable
         Settle();
     }
 
-    static string Input(string name) { return Host.Find(Form + "/" + name).GetComponent<InputField>().text; }
+    new static string Input(string name) { return Host.Find(Form + "/" + name).GetComponent<InputField>().text; }
     static string Caption(string name) { return Host.Find(Form + "/" + name + "/Label").GetComponent<Text>().text; }
     static bool Toggle(string name) { return Host.Find(Form + "/" + name).GetComponent<Toggle>().isOn; }
     static LineRenderer Line(string path) { return Host.Find(Form + "/" + path).GetComponent<LineRenderer>(); }

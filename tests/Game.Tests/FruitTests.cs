@@ -4,20 +4,11 @@ using System.Linq;
 using Example;
 using FruitSlice;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
-public class FruitTests : IDisposable
+public class FruitTests : SceneTest
 {
-    public FruitTests()
-    {
-        Host.Open("fruit");
-    }
-
-    public void Dispose()
-    {
-        Host.Close();
-    }
+    public FruitTests() : base("fruit") { }
 
     /// <summary>Runs one of example/input's command scripts as the start would and returns what it printed.</summary>
     static string Script(string name)
@@ -30,8 +21,6 @@ public class FruitTests : IDisposable
         return output.ToString();
     }
 
-    static string Text(string path) { return Host.Find(path).GetComponent<Text>().text; }
-    static bool On(string path) { return Host.Find(path).activeInHierarchy; }
 
     /// <summary>A standing body (joints 3 head, 5/12 shoulders at 0.5, 6/13 elbows, 7/14 wrists, 16 read as the right shoulder).</summary>
     static Vector3[] Body(float hx = 0, float rx = -0.25f, float ry = 0, float ly = 0)

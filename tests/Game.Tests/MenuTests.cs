@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Example;
@@ -7,32 +6,16 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class MenuTests : IDisposable
+public class MenuTests : SceneTest
 {
     const string List = "Menu/UserListPage/UserListViewPage";
     const string Rows = List + "/Content/Row";
-    readonly List<string> exceptions = new List<string>();
 
-    public MenuTests()
+    public MenuTests() : base("menu")
     {
-        Application.logMessageReceived += Log;
-        Host.Open("menu");
         Host.Frames(2);
     }
 
-    public void Dispose()
-    {
-        Application.logMessageReceived -= Log;
-        Host.Close();
-    }
-
-    void Log(string condition, string stackTrace, LogType type)
-    {
-        if (type == LogType.Exception) exceptions.Add(condition);
-    }
-
-    static string Text(string path) { return Host.Find(path).GetComponent<Text>().text; }
-    static bool On(string path) { return Host.Find(path).activeInHierarchy; }
     static void Click(string path) { Host.Click(Host.Find(path)); Host.Frames(2); }
     static void Type(string path, string text) { Host.Execute("type " + path + " " + text, TextWriter.Null); Host.Frames(2); }
     static int ShownRows() { return Enumerable.Range(0, 6).Count(i => On(Rows + i)); }

@@ -7,21 +7,22 @@ using SpaceGraphicsToolkit;
 using UnityEngine;
 using Xunit;
 
-public class SamplesTests : IDisposable
+public class SamplesTests : SceneTest
 {
     const int MaxLog = 5 * 1024 * 1024;
     readonly string logs;
 
-    public SamplesTests()
+    public SamplesTests() : base("samples", DeletePoints)
     {
-        string points = Path.GetDirectoryName(SamplesScene.PointsFile);
-        if (Directory.Exists(points)) Directory.Delete(points, true);
-        Host.Open("samples");
         logs = Path.Combine(Application.persistentDataPath, "Logs");
         if (Directory.Exists(logs)) Directory.Delete(logs, true);
     }
 
-    public void Dispose() { Host.Close(); }
+    static void DeletePoints()
+    {
+        string points = Path.GetDirectoryName(SamplesScene.PointsFile);
+        if (Directory.Exists(points)) Directory.Delete(points, true);
+    }
 
     static string Run(params string[] lines)
     {

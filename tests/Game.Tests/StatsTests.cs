@@ -1,7 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using Example;
 using UnityEngine;
@@ -9,44 +7,20 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>The clinic statistics page (HospitalDrillAndTopUpData) of the menu scene, on the server stand-in.</summary>
-public class StatsTests : IDisposable
+public class StatsTests : SceneTest
 {
     const string Info = "Menu/HospitalInfoPage";
     const string Stats = Info + "/DrillAndTopUpPage";
-    readonly List<string> log = new List<string>();
-    readonly List<string> exceptions = new List<string>();
 
-    public StatsTests()
+    public StatsTests() : base("menu", ChineseCulture)
     {
-        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = new CultureInfo("zh-CN");
-        Application.logMessageReceived += Log;
-        Host.Open("menu");
         Host.Frames(2);
         Run("click Menu/BG/TopPanelBtn/HospitalInfoBtn");
         Run("open " + Stats);
         Host.Frames(2);
     }
 
-    public void Dispose()
-    {
-        Application.logMessageReceived -= Log;
-        Host.Close();
-    }
-
-    void Log(string condition, string stackTrace, LogType type)
-    {
-        log.Add(condition);
-        if (type == LogType.Exception) exceptions.Add(condition);
-    }
-
-    static void Run(string line)
-    {
-        var output = new StringWriter();
-        Host.Execute(line, output);
-        Assert.Equal("", output.ToString());
-    }
-
-    static string Text(string path) { return Host.Find(Stats + "/FormBg/" + path).GetComponent<Text>().text; }
+    new static string Text(string path) { return Host.Find(Stats + "/FormBg/" + path).GetComponent<Text>().text; }
 
     static void Inquire(string start, string end)
     {

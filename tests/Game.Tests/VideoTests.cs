@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -10,36 +9,31 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class VideoTests : IDisposable
+public class VideoTests : SceneTest
 {
     const string Page = "Menu/VideoDrillPage";
     const string Rows = "/wm/videoList/Scroll View/Viewport/Content";
     readonly string data = Path.Combine(Path.GetTempPath(), "videos-" + Guid.NewGuid().ToString("N"));
-    readonly List<string> exceptions = new List<string>();
 
-    public VideoTests()
+    public VideoTests() : base("menu", NewProgram)
     {
-        // A new program: the page's lists are static and the first start reads the folders.
-        typeof(UIVideoPage).GetField("Isinit", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
-        UIVideoPage.videoDrillTime = 0;
-        Application.logMessageReceived += Log;
-        Host.Open("menu");
         Host.Frames(2);
         Application.dataPath = data;
         Files("VideosRS", "bird.mp4", "fish.mov", "notes.txt");
         Files("VideosSY", "stars.mp4");
     }
 
-    public void Dispose()
+    /// <summary>A new program: the page's lists are static and the first start reads the folders.</summary>
+    static void NewProgram()
     {
-        Application.logMessageReceived -= Log;
-        Host.Close();
-        Directory.Delete(data, true);
+        typeof(UIVideoPage).GetField("Isinit", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+        UIVideoPage.videoDrillTime = 0;
     }
 
-    void Log(string condition, string stackTrace, LogType type)
+    public override void Dispose()
     {
-        if (type == LogType.Exception) exceptions.Add(condition);
+        base.Dispose();
+        Directory.Delete(data, true);
     }
 
     void Files(string folder, params string[] names)
@@ -48,8 +42,6 @@ public class VideoTests : IDisposable
         foreach (var name in names) File.WriteAllText(Path.Combine(data, folder, name), "");
     }
 
-    static bool On(string path) { return Host.Find(path).activeInHierarchy; }
-    static string Text(string path) { return Host.Find(path).GetComponent<Text>().text; }
     static void Click(string path) { Host.Click(Host.Find(path)); Host.Frames(1); }
     static MediaPlayer Player { get { return Host.Find(Page + "/AVProPlayer").GetComponent<MediaPlayer>(); } }
 

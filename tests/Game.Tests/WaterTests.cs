@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using Example;
@@ -6,17 +5,17 @@ using UnityEngine;
 using WaterGame;
 using Xunit;
 
-public class WaterTests : IDisposable
+public class WaterTests : SceneTest
 {
-    public WaterTests() { Host.Open("water"); }
+    public WaterTests() : base("water") { }
 
-    public void Dispose()
+    public override void Dispose()
     {
         GameData.InitData();
-        Host.Close();
+        base.Dispose();
     }
 
-    static string Run(string line)
+    new static string Run(string line)
     {
         var output = new StringWriter();
         Host.Execute(line, output);
