@@ -64,6 +64,7 @@ public class BowlingTests : SceneTest
         Assert.Equal("GuideLit", Material("GuideControler/Guide3"));
         Run("frames 6");
         Assert.Equal(new Vector3(-0.27f, 0f, -48.95f).ToString(), Host.Find("Ball").transform.position.ToString());
+        Assert.Equal(3.5f, Host.Find("DangBan").transform.position.y);    // the board rose on Ready
         Assert.Equal("GuideLit", Material("GuideControler/Guide0"));
         Run("frames 1");
         Assert.Equal(GameManager.GameStatus.Play, Game.CurGameStatus);

@@ -59,6 +59,16 @@ public class DragonTests : SceneTest
         Push(Body(0f), 1);
     }
 
+    /// <summary>The fight player's sound, stopped, with only the clip of that slot lasting.</summary>
+    static AudioSource Only(AudioType slot)
+    {
+        var clips = GameController.Instance.audios;
+        for (int i = 0; i < clips.Count; i++) clips[i].length = i == (int)slot ? 1f : 0f;
+        var sound = Host.Find("fightScene/fightPlayer").GetComponent<AudioSource>();
+        sound.Stop();
+        return sound;
+    }
+
     static void Pick(string prop) { Run("send mapScene/CreatProps/" + prop + " OnTriggerEnter " + MapPlayer); }
 
     static void Fight(int k)
@@ -131,7 +141,9 @@ public class DragonTests : SceneTest
         Fight(1);
         Assert.False(Shown("mapScene"));
         Assert.Equal("100/100", Bar(Dragon(1)));
+        var sound = Only(AudioType.zise);
         Swipe();
+        Assert.True(sound.isPlaying);
         Assert.True(Shown(Shots + "madaxia_zise_sheji"));
         Assert.Equal(new[] { cyvino.PlayerData.PillType.PoisonPill }, cyvino.PlayerData.Instance.GetAttackPill());
         Kill(1);
@@ -274,19 +286,25 @@ public class DragonTests : SceneTest
         Pick("firePill");
         Pick("thunderPill");
         Fight(1);
+        var sound = Only(AudioType.huo);
         Swipe();
         Assert.True(Shown(Shots + "madaxia_huo_sheji"));
+        Assert.True(sound.isPlaying);
         Swipe();
         Assert.True(Shown(Shots + "madaxia_huo_sheji(Clone)"));
         Assert.False(Shown(Shots + "madaxia_lai_sheji"));
+        Only(AudioType.lei);
         Swipe();
         Assert.True(Shown(Shots + "madaxia_lai_sheji"));
+        Assert.True(sound.isPlaying);
         Push(Body(0f), 10);
         Assert.True(Shown(Shots + "madaxia_lai_sheji(Clone)"));
         Swipe();
         Assert.False(Shown(Shots + "madaxia_putong_sheji"));
+        Only(AudioType.feixing);                                   // the plain attack's slot (7)
         Swipe();
         Assert.True(Shown(Shots + "madaxia_putong_sheji"));
+        Assert.True(sound.isPlaying);
     }
 
     [Theory]
@@ -333,5 +351,52 @@ public class DragonTests : SceneTest
         Assert.True(Shown("fightScene"));
         Host.Frames(2);
         Assert.False(Shown("fightScene"));
+    }
+
+    [Fact]
+    public void DragonPatrolsFacesThePlayerAndAttacksOnItsCooldown()
+    {
+        Open();
+        Fight(1);
+        var enemy = Host.Find("fightScene/enemy").transform;
+        var dragons = Host.Find("fightScene/enemy/dragons").transform;
+        var shot = Host.Find("fightScene/enemy/enemyEffect/eff_enemy_attak_1");
+        var sound = enemy.GetComponent<AudioSource>();
+        var xs = new List<float>();
+        var sounds = new List<int>();
+        var shots = new List<int>();
+        for (int f = 1; f <= 710; f++)
+        {
+            bool playing = sound.isPlaying, on = shot.activeSelf;
+            Push(Body(0f), 1);
+            if (!playing && sound.isPlaying) sounds.Add(f);
+            if (!on && shot.activeSelf) shots.Add(f);
+            xs.Add(enemy.localPosition.x);
+            var away = dragons.position - Host.Find("fightScene/fightPlayer").transform.position;
+            Assert.True(Vector3.Distance(dragons.forward, away.normalized) < 0.01f, f + ": " + dragons.forward);
+        }
+        Assert.InRange(xs.Min(), -53.05f, -52.9f);
+        Assert.InRange(xs.Max(), -47.1f, -46.95f);
+        Assert.Equal(new[] { 150, 401, 652 }, sounds);              // every 3 s of patrol; an attack stops it for 2 s
+        Assert.Equal(sounds.Select(f => f + 50), shots);            // the shot comes 1 s after the sound
+    }
+
+    [Fact]
+    public void SwordGivesFlightForItsTimeThenGoesBack()
+    {
+        Open();
+        var map = GameController.Instance.mapPlayerController;
+        var sword = Host.Find("mapScene/Sword").transform;
+        var start = sword.position;
+        GameObject[] shown = { Host.Find(MapPlayer + "/PlayerEffect/madaxia_yujianfeixing_tuowei"), Host.Find(MapPlayer + "/Bip001/shangguanjin_w") };
+        Run("send mapScene/Sword OnTriggerEnter " + MapPlayer);
+        Push(Body(0f), 499);
+        Assert.True(map.IsFly);
+        Assert.All(shown, g => Assert.True(g.activeSelf));
+        Assert.Equal(0f, sword.position.y);
+        Push(Body(0f), 2);
+        Assert.False(map.IsFly);
+        Assert.All(shown, g => Assert.False(g.activeSelf));
+        Assert.Equal(start, sword.position);
     }
 }

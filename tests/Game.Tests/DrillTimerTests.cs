@@ -97,14 +97,23 @@ public class DrillTimerTests : SceneTest
         Assert.Empty(exceptions);
     }
 
-    [Theory]
-    [InlineData(true)]
-    [InlineData(false)]
-    public void EscapeShowsTheBackButtonOnlyDuringTheCountdown(bool countdown)
+    /// <summary>Esc shows the back button only during the countdown; it stops the game and the game list reopens.</summary>
+    [Fact]
+    public void EscapeShowsTheBackButtonDuringTheCountdownAndItReopensTheGameList()
     {
-        if (countdown) StartDrill(1, 1);
-        Host.Execute("key Escape", TextWriter.Null);
-        Assert.Equal(countdown, On("StopDrillBtn/BackBtn"));
+        Run("key Escape");
+        Assert.False(On("StopDrillBtn/BackBtn"));
+        StartDrill(1, 1);
+        Drill.IsPlay2D = true;
+        Host.Frames(2);
+        Run("call UIGamePage.OnBackPlane");
+        Run("key Escape");
+        Assert.True(On("StopDrillBtn/BackBtn"));
+        Run("click StopDrillBtn/BackBtn");
+        Run("frames 1");
+        Assert.True(On("Menu/UserListPage/GamePage"));
+        Assert.False(On("StopDrillBtn/BackBtn") || Drill.IsPlay2D || Drill.IsPlayingGame || Drill.IsCanEsc);
+        Assert.Empty(exceptions);
     }
 
     [Theory]

@@ -150,7 +150,10 @@ public class FruitTests : SceneTest
     [Fact]
     public void SwipeRestartsOnlyAfterTheWait()
     {
-        Pose(Body());
+        Pose(Body(), 149);
+        Assert.True(On("Canvas/GameView/guideImage"));                // the first game's guide: 3 s
+        Pose(Body(), 2);
+        Assert.False(On("Canvas/GameView/guideImage"));
         Pose(Body(ly: 0.9f), 5);                                      // a swipe during play, arm held up
         Assert.True(ZEDGestureCheck.instance.IsSwipeUp);
         for (int i = 0; i < 5; i++) Cut(NewFruit(23), false);
@@ -166,6 +169,7 @@ public class FruitTests : SceneTest
         Assert.Equal(5, Config.lifeNum);
         Assert.True(On("Canvas/TopListShow/LifeGo/Life4"));
         Assert.Equal("0", Text("Canvas/TopListShow/ScoreGo/ScoreText"));
+        Assert.False(On("Canvas/GameView/guideImage"));
         Assert.True(ZEDGestureCheck.instance.GetIsSwipeUp());
         Assert.False(ZEDGestureCheck.instance.GetIsSwipeUp());
     }
@@ -199,6 +203,8 @@ public class FruitTests : SceneTest
         }
         Host.Frames(2);
         Assert.All(wave, f => Assert.Equal(99.2f, f.position.z, 3));       // they fly toward the player
+        float Z(string tile) { return Host.Find("AllMap/" + tile).transform.position.z; }
+        Assert.Equal(760f, Z("Map") - Z("Map2"), 0);                        // Map passed -800 after 40 s: on past Map2
     }
 
     [Fact]

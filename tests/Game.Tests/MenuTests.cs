@@ -42,6 +42,17 @@ public class MenuTests : SceneTest
         Assert.Equal(6, ShownRows());
         Assert.Equal("1/2", Text(List + "/PageCount"));
         Assert.Equal("", Host.Find(List + "/TopPanel/QueryInput").GetComponent<InputField>().text);
+
+        // Refresh (from page 2) and clear (after a search) reload page 1 of everyone; the loading image hides with the reply.
+        Click(List + "/NextPageBtn");
+        Click(List + "/reFreshBtn");
+        Assert.False(On("HintTextController/LoadingImage"));
+        Assert.Equal("1/2", Text(List + "/PageCount"));
+        Assert.Equal(6, ShownRows());
+        Type(List + "/TopPanel/QueryInput", "王");
+        Click(List + "/TopPanel/ClearBtn");
+        Assert.Equal(6, ShownRows());
+        Assert.Equal("1/2", Text(List + "/PageCount"));
         Assert.Empty(exceptions);
     }
 
@@ -164,7 +175,7 @@ public class MenuTests : SceneTest
         Assert.Equal("p001", drill.PlayerID);
 
         string file = Directory.GetCurrentDirectory() + "/Game/User.txt";
-        File.Delete(file);
+        if (File.Exists(file)) File.Delete(file);
         Click("Menu/UserListPage/GamePage/StartDrillBtn");
         Assert.Equal("2/3/", File.ReadAllText(file));
         Assert.Empty(exceptions);
