@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using cyvino;
 using Dreamteck.Splines;
 using UnityEngine;
@@ -11,18 +12,18 @@ namespace Example
     /// cyvino's dragon game (`dragon`): the shared game objects (GameCommon) and
     /// "Controller" (MapController, FightController, MapPlayerController, GameController, Start in
     /// that order: GameController's Start uses what MapController's Start finds);
-    /// "mapScene" with zijidiziyuan/Player (SplineFollower, along +x from (20, 5.5, 15) past the first
-    /// waypoints of MapController's track) / mapPlayer (tag Player, BoxCollider, Animator,
+    /// "mapScene" with zijidiziyuan/Player (SplineFollower round the middle line of MapController's
+    /// track, its centerStr, a closed path) / mapPlayer (tag Player, BoxCollider, Animator,
     /// AudioSource, xuetiao/text, Bip001/shangguanjin_w, PlayerEffect/{eff_duyao, eff_chidao_xueping,
     /// madaxia_yujianfeixing_tuowei}, chidao_xiandan_texiao/{eff_chidao_huo_xiandan,
     /// eff_chidao_laidian_xiandan, eff_chidao_zise_xiandan}), CreatProps/{xueping, duping, firePill,
     /// thunderPill, poisonPill} (GameProp, at the origin: free in their pools),
-    /// CreatDragon/konglong1..5 (MapDragon, AudioSource off, at the origin) and Sword (on the path at
-    /// x 40, 10 s of flight); "fightScene" with fightPlayer (FightPlayerController, Animator,
+    /// CreatDragon/konglong1..5 (MapDragon, AudioSource off, at the origin) and Sword (by the track's
+    /// third waypoint, 10 s of flight); "fightScene" with fightPlayer (FightPlayerController, Animator,
     /// AudioSource, xuetiao/text, fightPlayerEffect/ its shots (tag AttackSkill) and hit bursts),
     /// enemy (AudioSource)/{dragons, enemyEffect/ the dragon's shots (tag AttackSkill) and bursts},
     /// Canvas/{mask,mask2}/grid/pill (Image); "Virtual Canvas"/Failed/{ThisScore,ThisScore2}/Text;
-    /// "CameraFollower" (SplineFollower)/"Main Camera"; "Floor" (MeshRenderer, FloorController).
+    /// "CameraFollower" (SplineFollower, the same line 2.5 higher)/"Main Camera"; "Floor" (MeshRenderer, FloorController).
     /// The fight dragon prefabs Dragon_1..5 (DragonController, Animator, xuetiao/text) and the 13
     /// audio slots are blank assets. The drill settings come as the menu hands them to a game:
     /// ./Game/User.txt, "flicker/spatial/" (UIUserListViewPage.OnstartDrillBtn), if it is there.
@@ -47,7 +48,7 @@ namespace Example
             var player = GameCommon.Child(GameCommon.Child(mapScene, "zijidiziyuan"), "Player");
             player.transform.position = new Vector3(20f, 5.5f, 15f);
             player.transform.eulerAngles = new Vector3(0f, 90f, 0f);
-            player.AddComponent<SplineFollower>();
+            var playerFollower = player.AddComponent<SplineFollower>();
             var mapPlayer = GameCommon.Child(player, "mapPlayer");
             mapPlayer.tag = "Player";
             mapPlayer.AddComponent<BoxCollider>();
@@ -120,7 +121,11 @@ namespace Example
             }
 
             var controller = Root("Controller");
-            controller.AddComponent<MapController>();
+            var track = Track(controller.AddComponent<MapController>());
+            playerFollower.points = track;
+            float above = cameraFollower.transform.position.y - player.transform.position.y;
+            follower.points = track.ConvertAll(p => p + new Vector3(0f, above, 0f));
+            playerFollower.closed = follower.closed = true;
             var fight = controller.AddComponent<FightController>();
             fight.pillImgs = new List<Sprite> { new Sprite { name = "huo" }, new Sprite { name = "lei" }, new Sprite { name = "zise" } };
             controller.AddComponent<MapPlayerController>();
@@ -138,6 +143,14 @@ namespace Example
             // The scene is loaded: every object wakes, the controller last (it looks the others up).
             foreach (var root in new[] { failedCanvas, mapScene, fightScene, cameraFollower, floor, controller })
                 root.SetActive(true);
+        }
+
+        /// <summary>The middle line of the track, MapController's own waypoints (its centerStr, read as it reads them).</summary>
+        static List<Vector3> Track(MapController map)
+        {
+            const BindingFlags own = BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
+            object centerStr = typeof(MapController).GetField("centerStr", own).GetValue(null);
+            return (List<Vector3>)typeof(MapController).GetMethod("SplitStrToPos", own).Invoke(map, new[] { centerStr });
         }
 
         /// <summary>A root that stays asleep until the whole scene is built.</summary>

@@ -1,7 +1,7 @@
 // Stand-in for the Unity player loop: the host's entry. The host builds objects, then runs frames:
 //   EngineHost.Frames(n, dt)  each frame: Time advances by dt*timeScale; pending Awake/Start;
 //   FixedUpdate and the physics step (per fixedDeltaTime of scaled time); Update; coroutines; FrameTick; LateUpdate;
-//   end-of-frame destroys; input "down"/"up" flags cleared.
+//   end-of-frame destroys; OnBecameInvisible (rendering's part); input "down"/"up" flags cleared.
 // Prefabs outside the scene: EngineHost.MakeAsset(new GameObject("X")) takes an object (and its
 // children) out of the scene without messages; add components after, so no Awake runs. Such an
 // asset is never active, not found by Find/FindObjectOfType; Instantiate makes live copies.
@@ -83,11 +83,30 @@ namespace UnityEngine
                 destroyQueue.RemoveAll(d => d.due <= Time.time);
                 foreach (var d in due) DestroyNow(d.obj);
             }
+            BecameInvisible();
             behaviours.RemoveAll(b => b.destroyed);
             coroutines.RemoveAll(c => c.done);
             Input.EndFrame();
         }
         internal static double fixedTime;
+
+        // The renderers (on objects with scripts) that a camera saw at the end of the last frame.
+        static HashSet<Renderer> seen = new HashSet<Renderer>();
+
+        // OnBecameInvisible to the scripts of an object whose renderer a camera saw at the end of
+        // the last frame and sees no more, once per change, as Unity does when it renders.
+        static void BecameInvisible()
+        {
+            var now = new HashSet<Renderer>();
+            foreach (GameObject g in new List<GameObject>(ActiveObjects()))
+                foreach (Component c in g.comps.ToArray())
+                {
+                    if (!(c is Renderer r) || r.destroyed || !g.comps.Exists(s => s is MonoBehaviour)) continue;
+                    if (r.isVisible) now.Add(r);
+                    else if (seen.Contains(r)) g.SendMessage("OnBecameInvisible", SendMessageOptions.DontRequireReceiver);
+                }
+            seen = now;
+        }
 
         static void RunStarts()
         {

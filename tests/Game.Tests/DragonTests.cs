@@ -101,10 +101,16 @@ public class DragonTests : SceneTest
         }
         Player.GetComponent<SplineFollower>().enabled = false;
         Player.position = at;
+        Reach(k, 10);
+    }
+
+    /// <summary>Runs at most `frames` frames with a user in view until waypoint k is passed (after the last one the index is back at -1).</summary>
+    static void Reach(int k, int frames)
+    {
         var map = UnityEngine.Object.FindObjectOfType<MapController>();
         var index = typeof(MapController).GetField("curPosIndex", BindingFlags.NonPublic | BindingFlags.Instance);
         int expect = k == Points("centerStr").Count - 1 ? -1 : k;
-        for (int i = 0; i < 10 && (int)index.GetValue(map) != expect; i++) Push(Body(0f), 1);
+        for (int i = 0; i < frames && (int)index.GetValue(map) != expect; i++) Push(Body(0f), 1);
         Assert.Equal(expect, (int)index.GetValue(map));
     }
 
@@ -115,7 +121,7 @@ public class DragonTests : SceneTest
         var mapPlayer = Host.Find(MapPlayer);
         Host.Frames(20);
         Assert.False(mapPlayer.activeSelf);
-        Assert.Equal(20f, Player.position.x);
+        Assert.Equal(Points("centerStr")[0], Player.position);
         Zed.LoadRecording(Input("dragon-body.txt"));
         Host.Frames(90);
         Assert.True(mapPlayer.activeSelf);
@@ -221,7 +227,7 @@ public class DragonTests : SceneTest
         for (int pass = 1; pass <= center.Count + 10; pass++)
         {
             int k = (pass - 1) % center.Count;
-            Pass(k, center[k]);
+            Reach(k, 1000);                                            // walking the track at 3 a second
             if (pass % 10 == 0)
                 Assert.Equal(right[k], Host.Find("mapScene/CreatDragon/konglong" + ((pass / 10 - 1) % 5 + 1)).transform.position);
         }

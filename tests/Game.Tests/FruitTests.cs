@@ -226,11 +226,24 @@ public class FruitTests : SceneTest
     }
 
     [Fact]
+    public void UncutFruitGoesBackToItsPoolOncePastTheCamera()
+    {
+        Pose(Body(), 51);                                             // seed 17: the first wave is a bomb, left uncut
+        var bomb = Host.Find("AllMap/FruitManager/zhadan(Clone)");
+        Host.Frames(270);                                             // z 100 to -8: still in view
+        Assert.True(bomb.activeSelf);
+        Host.Frames(20);                                              // past the camera (z -15)
+        Assert.False(bomb.activeSelf);
+        Host.Frames(518);                                             // the next bomb comes from the pool
+        Assert.True(bomb.activeSelf);
+        Assert.Single(Host.Find("AllMap/FruitManager").GetComponentsInChildren<Fruit>(true), f => f.type == 23);
+    }
+
+    [Fact]
     public void ItemsSetTimersForTenSeconds()
     {
         Pose(Body());
-        var fruit = NewFruit(0);
-        float Step() { float z = fruit.transform.position.z; Host.Frames(1); return z - fruit.transform.position.z; }
+        float Step() { var fruit = NewFruit(0); float z = fruit.transform.position.z; Host.Frames(1); return z - fruit.transform.position.z; }
         Cut(NewFruit(21), false);
         Assert.Equal(0.2f, Step(), 3);
         Host.Frames(500);
@@ -247,13 +260,14 @@ public class FruitTests : SceneTest
         Assert.Equal(0.4f, Step(), 3);
         Cut(NewFruit(11), false);
         var manager = Host.Find("AllMap/FruitManager").transform;
-        int before = manager.childCount;
+        int Thrown() { return manager.GetComponentsInChildren<Fruit>(true).Max(f => f.id); }
+        int before = Thrown();
         Host.Frames(100);
-        Assert.InRange(manager.childCount - before, 4, 12);            // four waves in 2 s
+        Assert.InRange(Thrown() - before, 4, 12);                      // four waves in 2 s
         Host.Frames(450);
-        before = manager.GetComponentsInChildren<Fruit>().Length;
+        before = Thrown();
         Host.Frames(100);
-        Assert.InRange(manager.GetComponentsInChildren<Fruit>().Length - before, 1, 3);
+        Assert.InRange(Thrown() - before, 1, 3);
     }
 
     [Fact]
