@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 
@@ -37,12 +38,11 @@ public class GetPointData : MonoBehaviour
 
 
                 // This runs before the current sample is appended, so the sample at the stop
-                // moment is not written. If our is at the origin on the first tick, the file is
-                // written with empty lists.
-                if (our.position == lastPos)
+                // moment is not written. The first tick has no earlier sample to compare with.
+                // A failed write is tried again on the next tick.
+                if (oStr != "" && our.position == lastPos)
                 {
-                    WriteData();
-                    isWriter=true;
+                    isWriter = WriteData();
                 }
 
                 
@@ -51,31 +51,31 @@ public class GetPointData : MonoBehaviour
                 // "1.00,2.00,3.00|1.50,2.00,3.00".
                 if (lStr == ""){
 
-                    lStr = left.position.x.ToString("0.00") + "," + left.position.y.ToString("0.00") + "," + left.position.z.ToString("0.00");
+                    lStr = left.position.x.ToString("0.00", CultureInfo.InvariantCulture) + "," + left.position.y.ToString("0.00", CultureInfo.InvariantCulture) + "," + left.position.z.ToString("0.00", CultureInfo.InvariantCulture);
                 }
                 else
                 {
-                    lStr = lStr + "|" + left.position.x.ToString("0.00") + "," + left.position.y.ToString("0.00") + "," + left.position.z.ToString("0.00");
+                    lStr = lStr + "|" + left.position.x.ToString("0.00", CultureInfo.InvariantCulture) + "," + left.position.y.ToString("0.00", CultureInfo.InvariantCulture) + "," + left.position.z.ToString("0.00", CultureInfo.InvariantCulture);
                 }
 
                 if (rStr == "")
                 {
 
-                    rStr = right.position.x.ToString("0.00") + "," + right.position.y.ToString("0.00") + "," + right.position.z.ToString("0.00");
+                    rStr = right.position.x.ToString("0.00", CultureInfo.InvariantCulture) + "," + right.position.y.ToString("0.00", CultureInfo.InvariantCulture) + "," + right.position.z.ToString("0.00", CultureInfo.InvariantCulture);
                 }
                 else
                 {
-                    rStr = rStr + "|" + right.position.x.ToString("0.00") + "," + right.position.y.ToString("0.00") + "," + right.position.z.ToString("0.00");
+                    rStr = rStr + "|" + right.position.x.ToString("0.00", CultureInfo.InvariantCulture) + "," + right.position.y.ToString("0.00", CultureInfo.InvariantCulture) + "," + right.position.z.ToString("0.00", CultureInfo.InvariantCulture);
                 }
 
                 if (oStr == "")
                 {
 
-                    oStr = our.position.x.ToString("0.00") + "," + our.position.y.ToString("0.00") + "," + our.position.z.ToString("0.00");
+                    oStr = our.position.x.ToString("0.00", CultureInfo.InvariantCulture) + "," + our.position.y.ToString("0.00", CultureInfo.InvariantCulture) + "," + our.position.z.ToString("0.00", CultureInfo.InvariantCulture);
                 }
                 else
                 {
-                    oStr = oStr + "|" + our.position.x.ToString("0.00") + "," + our.position.y.ToString("0.00") + "," + our.position.z.ToString("0.00");
+                    oStr = oStr + "|" + our.position.x.ToString("0.00", CultureInfo.InvariantCulture) + "," + our.position.y.ToString("0.00", CultureInfo.InvariantCulture) + "," + our.position.z.ToString("0.00", CultureInfo.InvariantCulture);
                 }
 
                 lastPos = our.position;
@@ -92,7 +92,7 @@ public class GetPointData : MonoBehaviour
     }
 
     
-    void WriteData()
+    bool WriteData()
     {
         string folderPath = "D:\\Unity_Project\\sqrsxt_zed_4.0\\PointsData";  // 指定文件夹路径
         string fileName = "data.txt";  // 文件名
@@ -107,12 +107,12 @@ public class GetPointData : MonoBehaviour
                 Directory.CreateDirectory(folderPath);  // 创建文件夹
             }
             File.WriteAllLines(filePath, lines);  // 写入文件
+            return true;
         }
         catch (System.Exception e)
         {
-            // Errors only go to the console, and isWriter is still set afterwards, so a failed
-            // write is not retried.
-            System.Console.WriteLine("An error occurred: " + e.Message);
+            Debug.LogError("An error occurred: " + e.Message);
+            return false;
         }
     }
 }

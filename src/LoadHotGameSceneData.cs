@@ -17,11 +17,11 @@ public class LoadHotGameSceneData : MonoBehaviour
 
     public void Load()
     {
-        // At most 1024 bytes fit in the buffer, so a longer file makes Read throw. The text must
+        // The buffer holds the whole file, which is closed however the read ends. The text must
         // split on commas into at least eight fields, read as four key/name pairs: two 3D, then
         // two 2D.
-        FileStream fs = new FileStream(@"E:\test\test.txt", FileMode.Open);
-        byte[] bytes = new byte[1024];
+        using FileStream fs = new FileStream(@"E:\test\test.txt", FileMode.Open);
+        byte[] bytes = new byte[fs.Length];
         int length = (int)fs.Length;
         fs.Read(bytes, 0, length);
         string[] gameData = System.Text.Encoding.UTF8.GetString(bytes, 0, length).Split(',');

@@ -12,6 +12,6 @@ public class LoadImageRotate : MonoBehaviour
     void Update()
     {
         // Turns a fixed 5 degrees per frame, so the spin speed depends on frame rate.
-        transform.Rotate(transform.forward,5);
+        transform.Rotate(Vector3.forward,5);
     }
 }

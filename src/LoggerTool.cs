@@ -70,8 +70,10 @@ public class LoggerTool
         m_StreamWriter.Write("\n\n\n --------======" + System.DateTime.Now.ToString("yyyy年MM月dd日HH时mm分ss秒") + "======--------\n");
         m_StreamWriter.Flush();
 
-        m_ManualResetEvent = new ManualResetEvent(false);
-        m_ConcurrentQueue = new ConcurrentQueue<LogData>();
+        // A fresh file after rotation keeps the queue, and its thread starts at once, so messages
+        // still waiting are written to it.
+        m_ManualResetEvent = new ManualResetEvent(m_ConcurrentQueue != null);
+        m_ConcurrentQueue = m_ConcurrentQueue ?? new ConcurrentQueue<LogData>();
         m_ThreadRunning = true;
         var thread = new Thread(FileLogThread);
         thread.Start();
@@ -122,8 +124,10 @@ public class LoggerTool
     {
         while (m_ThreadRunning)
         {
-            // Blocks until a message is queued or Stop sets the event.
+            // Blocks until a message is queued or Stop sets the event. Reset comes before the queue
+            // is drained, so a message queued while it is drained sets the event again.
             m_ManualResetEvent.WaitOne();
+            m_ManualResetEvent.Reset();
             if (m_StreamWriter == null)
             {
                 break;
@@ -167,12 +171,10 @@ public class LoggerTool
                 }
                 m_StreamWriter.Write("\r\n");
             }
-            // Skipped after Stop so a closed writer is not flushed. Reset lets the next WaitOne
-            // block again.
+            // Skipped after Stop so a closed writer is not flushed.
             if (m_ThreadRunning)
             {
                 m_StreamWriter?.Flush();
-                m_ManualResetEvent?.Reset();
             }
             Thread.Sleep(1);
         }

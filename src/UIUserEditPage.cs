@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
+using CultureInfo = System.Globalization.CultureInfo;
 using SpringGUI;
 
 /// <summary>
@@ -209,8 +210,8 @@ public class UIUserEditPage : MonoBehaviour
         // add a doctor first.
         if (adminList.Count != 0)
         {
-            // The option order must match DoctorDataList.doctorDataList. UpdateUser picks the
-            // doctor id by dropdown index.
+            // The options follow DoctorDataList.doctorDataList. UpdateUser finds the doctor id by
+            // the name the caption shows.
             foreach (var admin in adminList)
             {
                 
@@ -294,7 +295,7 @@ public class UIUserEditPage : MonoBehaviour
                 // The simultaneous string uses ';' fields. Field 1 is the left-eye flag, 2 the
                 // right-eye flag, 3 and 4 the horizontal value and its prism value, 5 and 6 the
                 // vertical value and its prism value, and 7 the tss text.
-                Debug.Log(player.simultaneous + "长度" + player.simultaneous.Split(';').Length.ToString());
+                Debug.Log(player.simultaneous + "长度" + player.simultaneous?.Split(';').Length.ToString());
                 if (player.simultaneous != null)
                 {
                     // Each field is read only when the split has enough parts, so a shorter string
@@ -371,24 +372,24 @@ public class UIUserEditPage : MonoBehaviour
                     if (player.eyepos.Split(';')[0].Split('|').Length > 8)
                     {
                         if(player.eyepos.Split(';')[0].Split('|')[0].Split(',').Length>1)
-                            LeftEyePosition.Add(new Vector3(float.Parse(player.eyepos.Split(';')[0].Split('|')[0].Split(',')[0]), float.Parse(player.eyepos.Split(';')[0].Split('|')[0].Split(',')[1]), 0));
+                            LeftEyePosition.Add(new Vector3(float.Parse(player.eyepos.Split(';')[0].Split('|')[0].Split(',')[0], CultureInfo.InvariantCulture), float.Parse(player.eyepos.Split(';')[0].Split('|')[0].Split(',')[1], CultureInfo.InvariantCulture), 0));
                         if(player.eyepos.Split(';')[0].Split('|')[1].Split(',').Length > 1)
-                            LeftEyePosition.Add(new Vector3(float.Parse(player.eyepos.Split(';')[0].Split('|')[1].Split(',')[0]), float.Parse(player.eyepos.Split(';')[0].Split('|')[1].Split(',')[1]), 0));
+                            LeftEyePosition.Add(new Vector3(float.Parse(player.eyepos.Split(';')[0].Split('|')[1].Split(',')[0], CultureInfo.InvariantCulture), float.Parse(player.eyepos.Split(';')[0].Split('|')[1].Split(',')[1], CultureInfo.InvariantCulture), 0));
                         if(player.eyepos.Split(';')[0].Split('|')[2].Split(',').Length > 1)
-                            LeftEyePosition.Add(new Vector3(float.Parse(player.eyepos.Split(';')[0].Split('|')[2].Split(',')[0]), float.Parse(player.eyepos.Split(';')[0].Split('|')[2].Split(',')[1]), 0));
+                            LeftEyePosition.Add(new Vector3(float.Parse(player.eyepos.Split(';')[0].Split('|')[2].Split(',')[0], CultureInfo.InvariantCulture), float.Parse(player.eyepos.Split(';')[0].Split('|')[2].Split(',')[1], CultureInfo.InvariantCulture), 0));
                         if(player.eyepos.Split(';')[0].Split('|')[3].Split(',').Length > 1)
-                            LeftEyePosition.Add(new Vector3(float.Parse(player.eyepos.Split(';')[0].Split('|')[3].Split(',')[0]), float.Parse(player.eyepos.Split(';')[0].Split('|')[3].Split(',')[1]), 0));
+                            LeftEyePosition.Add(new Vector3(float.Parse(player.eyepos.Split(';')[0].Split('|')[3].Split(',')[0], CultureInfo.InvariantCulture), float.Parse(player.eyepos.Split(';')[0].Split('|')[3].Split(',')[1], CultureInfo.InvariantCulture), 0));
                         if(player.eyepos.Split(';')[0].Split('|')[4].Split(',').Length > 1)
-                            LeftEyePosition.Add(new Vector3(float.Parse(player.eyepos.Split(';')[0].Split('|')[4].Split(',')[0]), float.Parse(player.eyepos.Split(';')[0].Split('|')[4].Split(',')[1]), 0));
+                            LeftEyePosition.Add(new Vector3(float.Parse(player.eyepos.Split(';')[0].Split('|')[4].Split(',')[0], CultureInfo.InvariantCulture), float.Parse(player.eyepos.Split(';')[0].Split('|')[4].Split(',')[1], CultureInfo.InvariantCulture), 0));
                         if(player.eyepos.Split(';')[0].Split('|')[5].Split(',').Length > 1)
-                            LeftEyePosition.Add(new Vector3(float.Parse(player.eyepos.Split(';')[0].Split('|')[5].Split(',')[0]), float.Parse(player.eyepos.Split(';')[0].Split('|')[5].Split(',')[1]), 0));
+                            LeftEyePosition.Add(new Vector3(float.Parse(player.eyepos.Split(';')[0].Split('|')[5].Split(',')[0], CultureInfo.InvariantCulture), float.Parse(player.eyepos.Split(';')[0].Split('|')[5].Split(',')[1], CultureInfo.InvariantCulture), 0));
                         if(player.eyepos.Split(';')[0].Split('|')[6].Split(',').Length > 1)
-                            LeftEyePosition.Add(new Vector3(float.Parse(player.eyepos.Split(';')[0].Split('|')[6].Split(',')[0]), float.Parse(player.eyepos.Split(';')[0].Split('|')[6].Split(',')[1]), 0));
+                            LeftEyePosition.Add(new Vector3(float.Parse(player.eyepos.Split(';')[0].Split('|')[6].Split(',')[0], CultureInfo.InvariantCulture), float.Parse(player.eyepos.Split(';')[0].Split('|')[6].Split(',')[1], CultureInfo.InvariantCulture), 0));
                         if(player.eyepos.Split(';')[0].Split('|')[7].Split(',').Length > 1)
-                            LeftEyePosition.Add(new Vector3(float.Parse(player.eyepos.Split(';')[0].Split('|')[7].Split(',')[0]), float.Parse(player.eyepos.Split(';')[0].Split('|')[7].Split(',')[1]), 0));
+                            LeftEyePosition.Add(new Vector3(float.Parse(player.eyepos.Split(';')[0].Split('|')[7].Split(',')[0], CultureInfo.InvariantCulture), float.Parse(player.eyepos.Split(';')[0].Split('|')[7].Split(',')[1], CultureInfo.InvariantCulture), 0));
                         // Point 0 is added again so the left outline closes back on its start.
                         if(player.eyepos.Split(';')[0].Split('|')[0].Split(',').Length > 1)
-                            LeftEyePosition.Add(new Vector3(float.Parse(player.eyepos.Split(';')[0].Split('|')[0].Split(',')[0]), float.Parse(player.eyepos.Split(';')[0].Split('|')[0].Split(',')[1]), 0));
+                            LeftEyePosition.Add(new Vector3(float.Parse(player.eyepos.Split(';')[0].Split('|')[0].Split(',')[0], CultureInfo.InvariantCulture), float.Parse(player.eyepos.Split(';')[0].Split('|')[0].Split(',')[1], CultureInfo.InvariantCulture), 0));
                         
                         // One line vertex is set for each point that was added.
                         for (int i = 0; i < LeftEyePosition.Count; i++)
@@ -397,24 +398,24 @@ public class UIUserEditPage : MonoBehaviour
                         }
 
                         if(player.eyepos.Split(';')[1].Split('|')[0].Split(',').Length > 1)
-                            RightEyePosition.Add(new Vector3(float.Parse(player.eyepos.Split(';')[1].Split('|')[0].Split(',')[0]), float.Parse(player.eyepos.Split(';')[1].Split('|')[0].Split(',')[1]), -1433));
+                            RightEyePosition.Add(new Vector3(float.Parse(player.eyepos.Split(';')[1].Split('|')[0].Split(',')[0], CultureInfo.InvariantCulture), float.Parse(player.eyepos.Split(';')[1].Split('|')[0].Split(',')[1], CultureInfo.InvariantCulture), -1433));
                         if(player.eyepos.Split(';')[1].Split('|')[1].Split(',').Length > 1)
-                            RightEyePosition.Add(new Vector3(float.Parse(player.eyepos.Split(';')[1].Split('|')[1].Split(',')[0]), float.Parse(player.eyepos.Split(';')[1].Split('|')[1].Split(',')[1]), -1433));
+                            RightEyePosition.Add(new Vector3(float.Parse(player.eyepos.Split(';')[1].Split('|')[1].Split(',')[0], CultureInfo.InvariantCulture), float.Parse(player.eyepos.Split(';')[1].Split('|')[1].Split(',')[1], CultureInfo.InvariantCulture), -1433));
                         if(player.eyepos.Split(';')[1].Split('|')[2].Split(',').Length > 1)
-                            RightEyePosition.Add(new Vector3(float.Parse(player.eyepos.Split(';')[1].Split('|')[2].Split(',')[0]), float.Parse(player.eyepos.Split(';')[1].Split('|')[2].Split(',')[1]), -1433));
+                            RightEyePosition.Add(new Vector3(float.Parse(player.eyepos.Split(';')[1].Split('|')[2].Split(',')[0], CultureInfo.InvariantCulture), float.Parse(player.eyepos.Split(';')[1].Split('|')[2].Split(',')[1], CultureInfo.InvariantCulture), -1433));
                         if(player.eyepos.Split(';')[1].Split('|')[3].Split(',').Length > 1)
-                            RightEyePosition.Add(new Vector3(float.Parse(player.eyepos.Split(';')[1].Split('|')[3].Split(',')[0]), float.Parse(player.eyepos.Split(';')[1].Split('|')[3].Split(',')[1]), -1433));
+                            RightEyePosition.Add(new Vector3(float.Parse(player.eyepos.Split(';')[1].Split('|')[3].Split(',')[0], CultureInfo.InvariantCulture), float.Parse(player.eyepos.Split(';')[1].Split('|')[3].Split(',')[1], CultureInfo.InvariantCulture), -1433));
                         if(player.eyepos.Split(';')[1].Split('|')[4].Split(',').Length > 1)
-                            RightEyePosition.Add(new Vector3(float.Parse(player.eyepos.Split(';')[1].Split('|')[4].Split(',')[0]), float.Parse(player.eyepos.Split(';')[1].Split('|')[4].Split(',')[1]), -1433));
+                            RightEyePosition.Add(new Vector3(float.Parse(player.eyepos.Split(';')[1].Split('|')[4].Split(',')[0], CultureInfo.InvariantCulture), float.Parse(player.eyepos.Split(';')[1].Split('|')[4].Split(',')[1], CultureInfo.InvariantCulture), -1433));
                         if(player.eyepos.Split(';')[1].Split('|')[5].Split(',').Length > 1)
-                            RightEyePosition.Add(new Vector3(float.Parse(player.eyepos.Split(';')[1].Split('|')[5].Split(',')[0]), float.Parse(player.eyepos.Split(';')[1].Split('|')[5].Split(',')[1]), -1433));
+                            RightEyePosition.Add(new Vector3(float.Parse(player.eyepos.Split(';')[1].Split('|')[5].Split(',')[0], CultureInfo.InvariantCulture), float.Parse(player.eyepos.Split(';')[1].Split('|')[5].Split(',')[1], CultureInfo.InvariantCulture), -1433));
                         if(player.eyepos.Split(';')[1].Split('|')[6].Split(',').Length > 1)
-                            RightEyePosition.Add(new Vector3(float.Parse(player.eyepos.Split(';')[1].Split('|')[6].Split(',')[0]), float.Parse(player.eyepos.Split(';')[1].Split('|')[6].Split(',')[1]), -1433));
+                            RightEyePosition.Add(new Vector3(float.Parse(player.eyepos.Split(';')[1].Split('|')[6].Split(',')[0], CultureInfo.InvariantCulture), float.Parse(player.eyepos.Split(';')[1].Split('|')[6].Split(',')[1], CultureInfo.InvariantCulture), -1433));
                         if(player.eyepos.Split(';')[1].Split('|')[7].Split(',').Length > 1)
-                            RightEyePosition.Add(new Vector3(float.Parse(player.eyepos.Split(';')[1].Split('|')[7].Split(',')[0]), float.Parse(player.eyepos.Split(';')[1].Split('|')[7].Split(',')[1]), -1433));
+                            RightEyePosition.Add(new Vector3(float.Parse(player.eyepos.Split(';')[1].Split('|')[7].Split(',')[0], CultureInfo.InvariantCulture), float.Parse(player.eyepos.Split(';')[1].Split('|')[7].Split(',')[1], CultureInfo.InvariantCulture), -1433));
                         // Point 0 is repeated again to close the right outline.
                         if(player.eyepos.Split(';')[1].Split('|')[0].Split(',').Length > 1)
-                            RightEyePosition.Add(new Vector3(float.Parse(player.eyepos.Split(';')[1].Split('|')[0].Split(',')[0]), float.Parse(player.eyepos.Split(';')[1].Split('|')[0].Split(',')[1]), -1433));
+                            RightEyePosition.Add(new Vector3(float.Parse(player.eyepos.Split(';')[1].Split('|')[0].Split(',')[0], CultureInfo.InvariantCulture), float.Parse(player.eyepos.Split(';')[1].Split('|')[0].Split(',')[1], CultureInfo.InvariantCulture), -1433));
                         for (int i = 0; i < RightEyePosition.Count; i++)
                         {
                             RightEyeLineRenderer.SetPosition(i, RightEyePosition[i]);
@@ -462,44 +463,43 @@ public class UIUserEditPage : MonoBehaviour
                 {
                     lts.text = player.stereopsis.Split(';')[0] + "“";
                 }
-                // Field 0 goes into dbmgd, but it is replaced by field 1 whenever field 1 exists.
+                // Field 0 (the text) goes into dbmgd; fields 1 and 2 are the curves.
                 if (player.contrastsensitivity.Split(';').Length > 0)
                 {
                     dbmgd.text = player.contrastsensitivity.Split(';')[0];
                 }
                 if (player.contrastsensitivity.Split(';').Length > 1)
                 {
-                    dbmgd.text = player.contrastsensitivity.Split(';')[1];
                     // Field 1 holds the left curve and field 2 the right curve. Each has six comma
                     // values, and every value is used for both x and y.
                     if (player.contrastsensitivity.Split(';')[1].Split(',').Length > 5)
                     {
                         if (!string.IsNullOrEmpty(player.contrastsensitivity.Split(';')[1].Split(',')[0]))
                         {
-                            Debug.Log(new Vector3(float.Parse(player.contrastsensitivity.Split(';')[1].Split(',')[0]), float.Parse(player.contrastsensitivity.Split(';')[1].Split(',')[0]), -2670));
+                            Debug.Log(new Vector3(float.Parse(player.contrastsensitivity.Split(';')[1].Split(',')[0], CultureInfo.InvariantCulture), float.Parse(player.contrastsensitivity.Split(';')[1].Split(',')[0], CultureInfo.InvariantCulture), -2670));
                         }
                         // Value 0 is parsed without the empty check the other values have, so an
                         // empty first value throws a FormatException.
-                        LeftPosition.Add(new Vector3(float.Parse(player.contrastsensitivity.Split(';')[1].Split(',')[0]), float.Parse(player.contrastsensitivity.Split(';')[1].Split(',')[0]), -2670));
+                        LeftPosition.Add(new Vector3(float.Parse(player.contrastsensitivity.Split(';')[1].Split(',')[0], CultureInfo.InvariantCulture), float.Parse(player.contrastsensitivity.Split(';')[1].Split(',')[0], CultureInfo.InvariantCulture), -2670));
                         if (!string.IsNullOrEmpty(player.contrastsensitivity.Split(';')[1].Split(',')[1]))
                         {
-                            LeftPosition.Add(new Vector3(float.Parse(player.contrastsensitivity.Split(';')[1].Split(',')[1]), float.Parse(player.contrastsensitivity.Split(';')[1].Split(',')[1]), -2670));
+                            LeftPosition.Add(new Vector3(float.Parse(player.contrastsensitivity.Split(';')[1].Split(',')[1], CultureInfo.InvariantCulture), float.Parse(player.contrastsensitivity.Split(';')[1].Split(',')[1], CultureInfo.InvariantCulture), -2670));
                         }
                         if (!string.IsNullOrEmpty(player.contrastsensitivity.Split(';')[1].Split(',')[2]))
                         {
-                            LeftPosition.Add(new Vector3(float.Parse(player.contrastsensitivity.Split(';')[1].Split(',')[2]), float.Parse(player.contrastsensitivity.Split(';')[1].Split(',')[2]), -2670));
+                            LeftPosition.Add(new Vector3(float.Parse(player.contrastsensitivity.Split(';')[1].Split(',')[2], CultureInfo.InvariantCulture), float.Parse(player.contrastsensitivity.Split(';')[1].Split(',')[2], CultureInfo.InvariantCulture), -2670));
                         }      
                         if (!string.IsNullOrEmpty(player.contrastsensitivity.Split(';')[1].Split(',')[3]))
                         {
-                            LeftPosition.Add(new Vector3(float.Parse(player.contrastsensitivity.Split(';')[1].Split(',')[3]), float.Parse(player.contrastsensitivity.Split(';')[1].Split(',')[3]), -2670));
+                            LeftPosition.Add(new Vector3(float.Parse(player.contrastsensitivity.Split(';')[1].Split(',')[3], CultureInfo.InvariantCulture), float.Parse(player.contrastsensitivity.Split(';')[1].Split(',')[3], CultureInfo.InvariantCulture), -2670));
                         } 
                         if (!string.IsNullOrEmpty(player.contrastsensitivity.Split(';')[1].Split(',')[4]))
                         {
-                            LeftPosition.Add(new Vector3(float.Parse(player.contrastsensitivity.Split(';')[1].Split(',')[4]), float.Parse(player.contrastsensitivity.Split(';')[1].Split(',')[4]), -2670));
+                            LeftPosition.Add(new Vector3(float.Parse(player.contrastsensitivity.Split(';')[1].Split(',')[4], CultureInfo.InvariantCulture), float.Parse(player.contrastsensitivity.Split(';')[1].Split(',')[4], CultureInfo.InvariantCulture), -2670));
                         } 
                         if (!string.IsNullOrEmpty(player.contrastsensitivity.Split(';')[1].Split(',')[5]))
                         {
-                            LeftPosition.Add(new Vector3(float.Parse(player.contrastsensitivity.Split(';')[1].Split(',')[5]), float.Parse(player.contrastsensitivity.Split(';')[1].Split(',')[5]), -2670));
+                            LeftPosition.Add(new Vector3(float.Parse(player.contrastsensitivity.Split(';')[1].Split(',')[5], CultureInfo.InvariantCulture), float.Parse(player.contrastsensitivity.Split(';')[1].Split(',')[5], CultureInfo.InvariantCulture), -2670));
                         } 
                         Debug.Log(LeftPosition.Count);
                         // LeftRedDotImage needs at least as many entries as LeftPosition. Each dot
@@ -513,27 +513,27 @@ public class UIUserEditPage : MonoBehaviour
                         // right curve uses z -3270.
                         if (!string.IsNullOrEmpty(player.contrastsensitivity.Split(';')[2].Split(',')[0]))
                         {
-                            RightPosition.Add(new Vector3(float.Parse(player.contrastsensitivity.Split(';')[2].Split(',')[0]), float.Parse(player.contrastsensitivity.Split(';')[2].Split(',')[0]), -3270));
+                            RightPosition.Add(new Vector3(float.Parse(player.contrastsensitivity.Split(';')[2].Split(',')[0], CultureInfo.InvariantCulture), float.Parse(player.contrastsensitivity.Split(';')[2].Split(',')[0], CultureInfo.InvariantCulture), -3270));
                         } 
                         if (!string.IsNullOrEmpty(player.contrastsensitivity.Split(';')[2].Split(',')[1]))
                         {
-                            RightPosition.Add(new Vector3(float.Parse(player.contrastsensitivity.Split(';')[2].Split(',')[1]), float.Parse(player.contrastsensitivity.Split(';')[2].Split(',')[1]), -3270));
+                            RightPosition.Add(new Vector3(float.Parse(player.contrastsensitivity.Split(';')[2].Split(',')[1], CultureInfo.InvariantCulture), float.Parse(player.contrastsensitivity.Split(';')[2].Split(',')[1], CultureInfo.InvariantCulture), -3270));
                         } 
                         if (!string.IsNullOrEmpty(player.contrastsensitivity.Split(';')[2].Split(',')[2]))
                         {
-                            RightPosition.Add(new Vector3(float.Parse(player.contrastsensitivity.Split(';')[2].Split(',')[2]), float.Parse(player.contrastsensitivity.Split(';')[2].Split(',')[2]), -3270));
+                            RightPosition.Add(new Vector3(float.Parse(player.contrastsensitivity.Split(';')[2].Split(',')[2], CultureInfo.InvariantCulture), float.Parse(player.contrastsensitivity.Split(';')[2].Split(',')[2], CultureInfo.InvariantCulture), -3270));
                         } 
                         if (!string.IsNullOrEmpty(player.contrastsensitivity.Split(';')[2].Split(',')[3]))
                         {
-                            RightPosition.Add(new Vector3(float.Parse(player.contrastsensitivity.Split(';')[2].Split(',')[3]), float.Parse(player.contrastsensitivity.Split(';')[2].Split(',')[3]), -3270));
+                            RightPosition.Add(new Vector3(float.Parse(player.contrastsensitivity.Split(';')[2].Split(',')[3], CultureInfo.InvariantCulture), float.Parse(player.contrastsensitivity.Split(';')[2].Split(',')[3], CultureInfo.InvariantCulture), -3270));
                         } 
                         if (!string.IsNullOrEmpty(player.contrastsensitivity.Split(';')[2].Split(',')[4]))
                         {
-                            RightPosition.Add(new Vector3(float.Parse(player.contrastsensitivity.Split(';')[2].Split(',')[4]), float.Parse(player.contrastsensitivity.Split(';')[2].Split(',')[4]), -3270));
+                            RightPosition.Add(new Vector3(float.Parse(player.contrastsensitivity.Split(';')[2].Split(',')[4], CultureInfo.InvariantCulture), float.Parse(player.contrastsensitivity.Split(';')[2].Split(',')[4], CultureInfo.InvariantCulture), -3270));
                         } 
                         if (!string.IsNullOrEmpty(player.contrastsensitivity.Split(';')[2].Split(',')[5]))
                         {
-                            RightPosition.Add(new Vector3(float.Parse(player.contrastsensitivity.Split(';')[2].Split(',')[5]), float.Parse(player.contrastsensitivity.Split(';')[2].Split(',')[5]), -3270));
+                            RightPosition.Add(new Vector3(float.Parse(player.contrastsensitivity.Split(';')[2].Split(',')[5], CultureInfo.InvariantCulture), float.Parse(player.contrastsensitivity.Split(';')[2].Split(',')[5], CultureInfo.InvariantCulture), -3270));
                         }
                         // RightRedDotImage is indexed in the same way and needs at least as many
                         // entries as RightPosition.
@@ -736,15 +736,16 @@ public class UIUserEditPage : MonoBehaviour
                                             return;
                                         }
                                     }
-                                    // The doctor id is taken from doctorDataList at the dropdown
-                                    // index. The caption text is not used to find it.
+                                    // The doctor id is that of the listed doctor the caption names
+                                    // (the record's doctor until another is picked), else the
+                                    // record's own doctor id.
                                     UnitySingleton<SQSeverDataManager>.Instance.OnUpdateUserAtHospital(
                                         UIUserListViewPage.CURPLAYERDATA.objectId,
                                         nameIput.text,
                                         genderInt,
                                         datePicker.DateTime.ToString("yyyy-MM-dd hh:mm:ss"),
                                         phoneInput.text,
-                                        DoctorDataList.doctorDataList[docoterDrop.value].doctorid,
+                                        DoctorDataList.doctorDataList.Find(d => d.szname == docoterDrop.captionText.text)?.doctorid ?? UIUserViewPage.curPlayer.doctorid,
                                         addressInput.text,
                                         visionStateInput.text,
                                         UCVARDrop.captionText.text,
@@ -759,11 +760,11 @@ public class UIUserEditPage : MonoBehaviour
                                         axialDirectionL.text,
                                         fb,
                                         "1;"+BString(isLEyeYZ.isOn)+";"+BString(isREyeYZ.isOn)+";" + sppcS + ";" + czpcS+";"+tss.text,
-                                        "0;0;"+yw.text,
+                                        SavedFields(UIUserViewPage.curPlayer.eyepos, 0, "0;0") + ";" + yw.text,
                                         BString(isgtxnx.isOn) + ";" + BString(isgtxwx.isOn) + ";" + BString(isywzc.isOn)+";"+mabxxs.text,
                                         fk.text.Split('°')[0]+";"+_fk.text.Split('°')[0]+";"+rh.text,
                                        lts.text.Split('“')[0],
-                                       dbmgd.text+ ";6,5,4,3,2,1;6,5,4,3,2,1",
+                                       dbmgd.text + ";" + SavedFields(UIUserViewPage.curPlayer.contrastsensitivity, 1, "6,5,4,3,2,1;6,5,4,3,2,1"),
                                        sjlk.text+";"+sjlksbdx.text,
                                         kjfx.text + ";" + kjfxsbdx.text,
                                         sjjx.text + ";" + sjjxsbdx.text,
@@ -835,6 +836,16 @@ public class UIUserEditPage : MonoBehaviour
                                         UIUserViewPage.curPlayer.jy = jy.text;
                                 }
 
+    }
+    /// <summary>
+    /// Fields first and first+1 of the record's saved ';' string, or fallback when it has none.
+    /// The form only shows the outline points and the curves, so a save keeps them as they are.
+    /// </summary>
+    string SavedFields(string saved, int first, string fallback)
+    {
+        if (saved == null || saved.Split(';').Length < first + 2)
+            return fallback;
+        return saved.Split(';')[first] + ";" + saved.Split(';')[first + 1];
     }
     /// <summary>
     /// Turns a toggle state into the "1"/"0" form used in the saved strings.

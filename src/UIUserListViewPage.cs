@@ -709,9 +709,9 @@ public class UIUserListViewPage : MonoBehaviour
         {
             return;
         }
-        // Slot index is converted to a list position by page. For example, page 2 with slot 1
-        // gives (2-1)*6+1 = 7. The result must be less than queryList.Count.
-        int orginIndex = (selPageIndex - 1) * MAXPAGECOUNT;
+        // queryList holds only the page shown (the server pages the list), so the slot index is
+        // the list position on every page, as in OnQueryBtn.
+        int orginIndex = 0;
         PlayerData userData = queryList[orginIndex + index];
         OnStartDrillBtn(userData);
     }

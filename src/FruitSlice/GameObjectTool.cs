@@ -15,8 +15,8 @@ namespace FruitSlice
         /// <param name="isVisible">可见性</param>
         public static void SetActiveSelf(this GameObject go, bool isVisible)
         {
-            // Checks activeInHierarchy, so an object whose parent is hidden is still switched on
-            // when asked to be visible.
+            // Showing checks activeInHierarchy, so an object whose parent is hidden is still
+            // switched on; hiding checks activeSelf, so it is switched off even then.
             if (go == null)
             {
                 return;
@@ -30,7 +30,7 @@ namespace FruitSlice
             }
             else
             {
-                if (go.activeInHierarchy== true)
+                if (go.activeSelf== true)
                 {
                     go.SetActive(false);
                 }
@@ -167,13 +167,11 @@ namespace FruitSlice
             {
                 return null;
             }
-            // The copy is created before the parent check, so a null parent leaves an unparented
-            // clone behind and returns null.
-            GameObject goInstantiate = GameObject.Instantiate(go);
             if (parent == null)
             {
                 return null;
             }
+            GameObject goInstantiate = GameObject.Instantiate(go);
             goInstantiate.SetParentAndReset(parent);
             goInstantiate.transform.localPosition = Vector3.zero;
             goInstantiate.transform.localScale = Vector3.one;

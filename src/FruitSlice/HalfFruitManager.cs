@@ -106,14 +106,16 @@ namespace FruitSlice
         {
             GameObject res1 = GetObjectFromPool(h1 * 2);
             res1.transform.position = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z);
-            // GetOrAddComponent gives the same body on reuse, so velocity left over from the last
-            // cut carries into the new impulse.
+            // GetOrAddComponent gives the same body on reuse, so the velocity left over from the
+            // last cut is cleared before the new impulse.
+            res1.GetOrAddComponent<Rigidbody>().velocity = Vector3.zero;
             res1.GetOrAddComponent<Rigidbody>().angularVelocity = new Vector3(0, 0, Random.Range(0, 11));
             // The first half is pushed left (x from -2 to 0.1) and the second right (0.1 to 2),
             // both with an upward force from 3 to 8.
             res1.GetOrAddComponent<Rigidbody>().AddForce(new Vector3(Random.Range(-2f, 0.1f), Random.Range(3f, 8f), 0), ForceMode.Impulse);
             GameObject res2 = GetObjectFromPool(h1 * 2 + 1);
             res2.transform.position = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z);
+            res2.GetOrAddComponent<Rigidbody>().velocity = Vector3.zero;
             res2.GetOrAddComponent<Rigidbody>().angularVelocity = new Vector3(0, 0, Random.Range(0, 11));
             res2.GetOrAddComponent<Rigidbody>().AddForce(new Vector3(Random.Range(0.1f, 2f), Random.Range(3f, 8f), 0), ForceMode.Impulse);
         }

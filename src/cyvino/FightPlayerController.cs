@@ -100,9 +100,8 @@ namespace cyvino
 
             attackCd -= Time.deltaTime;
 
-            // The swipe is read before the null check below, so this line needs
-            // ZEDGestureCheck.instance to be non-null.
-            if (attackCd < 0 && ZEDGestureCheck.instance.GetIsSwipeUp())
+            // Without the gesture SDK (no ZEDGestureCheck.instance) there is no swipe to read.
+            if (attackCd < 0 && ZEDGestureCheck.instance != null && ZEDGestureCheck.instance.GetIsSwipeUp())
             {
                 StartCoroutine(Attack());
             }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 namespace cyvino
@@ -388,8 +389,8 @@ namespace cyvino
 
         /// <summary>
         /// Parses "x,y,z|x,y,z|…" into points, in order. Segments without exactly three
-        /// comma-separated fields are skipped. float.Parse uses the current culture, so '.' must be
-        /// that culture's decimal separator.
+        /// comma-separated fields are skipped. The numbers are read with '.' as the decimal
+        /// separator whatever the device's culture.
         /// </summary>
         private List<Vector3> SplitStrToPos(string str)
         {
@@ -402,7 +403,7 @@ namespace cyvino
                     string[] tmp = poss[i].Split(',');
                     if (tmp.Length == 3)
                     {
-                        list.Add(new Vector3(float.Parse(tmp[0]), float.Parse(tmp[1]), float.Parse(tmp[2])));
+                        list.Add(new Vector3(float.Parse(tmp[0], CultureInfo.InvariantCulture), float.Parse(tmp[1], CultureInfo.InvariantCulture), float.Parse(tmp[2], CultureInfo.InvariantCulture)));
                     }
                 }
             }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -88,7 +89,7 @@ public class DragonTests : SceneTest
     static List<Vector3> Points(string name)
     {
         var text = (string)typeof(MapController).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-        return text.Split('|').Select(p => p.Split(',').Select(float.Parse).ToArray()).Select(v => new Vector3(v[0], v[1], v[2])).ToList();
+        return text.Split('|').Select(p => p.Split(',').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray()).Select(v => new Vector3(v[0], v[1], v[2])).ToList();
     }
 
     /// <summary>Puts the player (path off) at `at`, with the next Random.Range(0, 100) = roll, until waypoint k is passed.</summary>
@@ -137,6 +138,32 @@ public class DragonTests : SceneTest
         Assert.True(mapPlayer.activeSelf);
         Assert.Equal(new Vector3(90.06f, 5.57f, 12.80f), Host.Find("mapScene/CreatDragon/konglong1").transform.position);
         Assert.True(Host.Find("mapScene/CreatDragon/konglong1").GetComponent<AudioSource>().enabled);
+    }
+
+    /// <summary>Where ',' is the decimal separator the track is read alike: the first waypoint is reached where it lies.</summary>
+    [Fact]
+    public void TheTrackIsReadAlikeWhereCommaIsTheDecimalSeparator()
+    {
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Open();
+            Pass(0, Points("centerStr")[0]);
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
+    }
+
+    /// <summary>Without the gesture SDK the fight runs on past the attack cooldown.</summary>
+    [Fact]
+    public void FightRunsWithoutTheGestureSdk()
+    {
+        Open();
+        Fight(1);
+        ZEDGestureCheck.instance = null;
+        Host.Frames(30);
+        Assert.Empty(exceptions);
+        Assert.Equal("100/100", Bar(Dragon(1)));
     }
 
     [Fact]

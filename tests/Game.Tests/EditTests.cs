@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Example;
@@ -67,6 +68,7 @@ public class EditTests : SceneTest
         Assert.Equal(new[] { "0.3", "0.6", "0.8", "1.0" }, new[] { "RightEyeL", "RightEyeJ", "LeftEyeL", "LeftEyeJ" }.Select(Caption));
         Assert.Equal(new[] { "15°", "6°", "Ⅱ级", "100“", "中度", "异常", "6" }, new[] { "FkInput", "_FkInput", "RhInput", "LtsInput", "MpxxsInput", "SjlkInput", "SjlkSbdxInput" }.Select(Input));
         Assert.True(Toggle("AmblyopiaToggle") && Toggle("IsLEyeYZToggle") && Toggle("GtxwxToggle") && !Toggle("RGPToggle"));
+        string eyepos = Stored.eyepos;
 
         Run("type " + Form + "/TelPhoneInput 13800000001");
         Run("type " + Form + "/Doctor 1");
@@ -89,11 +91,11 @@ public class EditTests : SceneTest
         Assert.True(Toggle("RGPToggle"));
         Assert.Equal("d02", Stored.doctorid);
         Assert.Equal("1;1;0;-2.5;4;-0.50;1.00;可见同时视", Stored.simultaneous);
-        Assert.Equal("0;0;外隐斜", Stored.eyepos);
+        Assert.Equal(eyepos, Stored.eyepos);
         Assert.Equal("0;1;0;中度", Stored.eyeresult);
         Assert.Equal("15;6;Ⅱ级", Stored.fusion);
         Assert.Equal("100", Stored.stereopsis);
-        Assert.Equal("1.6,1.5,1.3,1.1,0.8,0.5;6,5,4,3,2,1;6,5,4,3,2,1", Stored.contrastsensitivity);
+        Assert.Equal("正常;1.6,1.5,1.3,1.1,0.8,0.5;1.8,1.7,1.6,1.4,1.1,0.8", Stored.contrastsensitivity);
         Assert.Equal("异常;6", Stored.visualoutline);
 
         Run("click " + Form + "/IntoFormBtn");
@@ -156,11 +158,13 @@ public class EditTests : SceneTest
         Assert.DoesNotContain(log, l => l.EndsWith("/UpdateUserAtHospital"));
     }
 
-    /// <summary>The eye outlines (eight points and the first again) and the contrast curves with their dots.</summary>
+    /// <summary>The eye outlines (eight points and the first again) and the contrast text and curves with their dots, read alike where ',' is the decimal separator.</summary>
     [Fact]
     public void OutlinesAndCurvesAreParsed()
     {
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         OpenRecord(0);
+        CultureInfo.CurrentCulture = new CultureInfo("zh-CN");
         var left = Line("EyePosition/LeftEyeLine");
         var right = Line("EyePosition/RightEyeLine");
         Assert.Equal(9, left.positionCount);
@@ -170,7 +174,7 @@ public class EditTests : SceneTest
         Assert.Equal(new Vector3(2f, 1.4f, -1433f), right.GetPosition(0));
         Assert.Equal(right.GetPosition(0), right.GetPosition(8));
 
-        Assert.Equal("1.6,1.5,1.3,1.1,0.8,0.5", Input("DbmgdInput"));
+        Assert.Equal("正常", Input("DbmgdInput"));
         float[] l = { 1.6f, 1.5f, 1.3f, 1.1f, 0.8f, 0.5f }, r = { 1.8f, 1.7f, 1.6f, 1.4f, 1.1f, 0.8f };
         for (int i = 0; i < 6; i++)
         {
@@ -180,6 +184,31 @@ public class EditTests : SceneTest
             Assert.Equal(new Vector3(r[i], r[i], -3270f), Host.Find(Form + "/ContrastSensitivity/RightDot" + i).transform.position);
         }
         Assert.Empty(exceptions);
+    }
+
+    /// <summary>A save without picking a doctor keeps the record's doctor, also when no doctor is listed.</summary>
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void SavingKeepsTheRecordsDoctor(bool listed)
+    {
+        OpenRecord(1);
+        Assert.Equal("吴静", Caption("Doctor"));
+        if (!listed) UIUserEditPage.instance.OnSetDocotersDrop(new List<DoctorData>());
+        Run("click " + Page + "/SaveBtn");
+        Settle();
+        Reopen();
+        Assert.Equal("d02", Stored.doctorid);
+        Assert.Empty(exceptions);
+    }
+
+    /// <summary>A record without the simultaneous string still fills the rest of the form.</summary>
+    [Fact]
+    public void RecordWithoutSimultaneousFillsTheRest()
+    {
+        OpenRecord(0);
+        Refresh(r => { r.simultaneous = null; r.fusion = "20;8;Ⅲ级"; });
+        Assert.Equal("20°", Input("FkInput"));
     }
 
     /// <summary>"0" is shown as 女, anything else as 男; with no doctors the dropdown keeps one blank option and the hint shows.</summary>

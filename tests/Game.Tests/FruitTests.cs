@@ -123,6 +123,34 @@ public class FruitTests : SceneTest
         Assert.False(On("Canvas/GameView/goodSprite/6"));
     }
 
+    /// <summary>A banner hidden while its parent is hidden stays hidden once the parent shows again.</summary>
+    [Fact]
+    public void BannerHidesWhileItsParentIsHidden()
+    {
+        Pose(Body());
+        Cut(NewFruit(0), false);
+        Cut(NewFruit(0), false);
+        Assert.True(On("Canvas/GameView/goodSprite/2"));
+        Host.Find("Canvas/GameView/goodSprite").SetActive(false);
+        Host.Frames(51);
+        Host.Find("Canvas/GameView/goodSprite").SetActive(true);
+        Assert.False(On("Canvas/GameView/goodSprite/2"));
+    }
+
+    /// <summary>A half that fell out of view comes back from its pool with only the new cut's push.</summary>
+    [Fact]
+    public void ReusedHalvesStartFromTheNewCutsPush()
+    {
+        Pose(Body());
+        Cut(NewFruit(0), false);
+        var halves = Host.Find("AllMap/HalfFruitManager").GetComponentsInChildren<HalfFruit>();
+        foreach (var half in halves) half.GetComponent<Rigidbody>().velocity = new Vector3(0, -40, 0);
+        Host.Frames(50);                                              // falling out of view
+        Assert.All(halves, h => Assert.False(h.gameObject.activeSelf));
+        Cut(NewFruit(0), false);
+        Assert.All(halves, h => Assert.InRange(h.GetComponent<Rigidbody>().velocity.y, 3f, 8f));
+    }
+
     [Theory]
     [InlineData(false)]
     [InlineData(true)]

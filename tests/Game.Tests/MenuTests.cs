@@ -159,6 +159,17 @@ public class MenuTests : SceneTest
         Assert.False(On(List));
     }
 
+    /// <summary>A voice command names a shown row: on page 2 it starts that row's patient.</summary>
+    [Fact]
+    public void VoiceStartOnPageTwoStartsThatRowsPatient()
+    {
+        Click(List + "/NextPageBtn");
+        Host.Find(List).GetComponent<UIUserListViewPage>().OnVoiceStartDrill(0);
+        Host.Frames(4);
+        Assert.Equal("p007", DrillSettingData.INSTANCE.PlayerID);            // 赵欣怡
+        Assert.True(On("Menu/UserListPage/GamePage"));
+    }
+
     [Fact]
     public void StartDrillOpensTheGameListOrAsksForTopUp()
     {

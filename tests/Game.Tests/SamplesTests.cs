@@ -131,12 +131,30 @@ public class SamplesTests : SceneTest
     }
 
     [Fact]
-    public void PointsOfAnOurAtTheOriginAreWrittenEmptyOnTheFirstTick()
+    public void PointsOfAnOurStandingAtTheOriginAreWrittenOnTheSecondTick()
     {
         Run("set SplineFollower.followSpeed 0", "frames 1");
         Host.Find("Our").transform.position = Vector3.zero;
         Host.Frames(30);
-        Assert.Equal(new[] { "lStr:", "rStr:", "oStr:" }, File.ReadAllLines(SamplesScene.PointsFile));
+        Assert.False(File.Exists(SamplesScene.PointsFile));
+        Host.Frames(30);
+        Assert.Equal(new[] { "lStr:-1.00,0.00,0.00", "rStr:1.00,0.00,0.00", "oStr:0.00,0.00,0.00" }, File.ReadAllLines(SamplesScene.PointsFile));
+    }
+
+    /// <summary>A write that fails is logged as an error and tried again on the next tick.</summary>
+    [Fact]
+    public void AFailedPointsWriteIsShownAndTriedAgain()
+    {
+        string folder = Path.GetDirectoryName(SamplesScene.PointsFile);
+        File.WriteAllText(folder, "");                                 // a file where the folder goes
+        try
+        {
+            Run("set SplineFollower.followSpeed 0", "frames 60");
+            Assert.Contains(log, l => l.StartsWith("An error occurred"));
+        }
+        finally { File.Delete(folder); }
+        Host.Frames(30);
+        Assert.True(File.Exists(SamplesScene.PointsFile));
     }
 
     [Fact]

@@ -79,6 +79,7 @@ namespace Scripts.Common
             // from score, so the default shows 0.
             UnitySingleton<SQSeverDataManager>.Instance.OnUserGameRank(DrillSettingData.INSTANCE.PlayerID, DrillSettingData.INSTANCE.GameId);
             CurPage = curPage;
+            lastOperateFlag = OperateFlag.Search;
             curScore = score;
             closeCallBack = callBack;
             rankView.MyScoreTransform.Find("Score0/ScoreText").GetComponent<Text>().text = "当前：" + curScore.ToString();
@@ -150,7 +151,7 @@ namespace Scripts.Common
             else
             {
                 // An empty reply after Next undoes the increment, so CurPage stays on the last
-                // page that had data.
+                // page that had data; a new request (Search) keeps the page it asked for.
                 if (lastOperateFlag == OperateFlag.Next)
                 {
                     CurPage--;
