@@ -144,14 +144,11 @@ public class DragonTests : SceneTest
     [Fact]
     public void TheTrackIsReadAlikeWhereCommaIsTheDecimalSeparator()
     {
-        var culture = CultureInfo.CurrentCulture;
-        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-        try
+        WithCommaDecimals(() =>
         {
             Open();
             Pass(0, Points("centerStr")[0]);
-        }
-        finally { CultureInfo.CurrentCulture = culture; }
+        });
     }
 
     /// <summary>Without the gesture SDK the fight runs on past the attack cooldown.</summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using Example;
@@ -162,9 +161,7 @@ public class EditTests : SceneTest
     [Fact]
     public void OutlinesAndCurvesAreParsed()
     {
-        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-        OpenRecord(0);
-        CultureInfo.CurrentCulture = new CultureInfo("zh-CN");
+        WithCommaDecimals(() => OpenRecord(0));
         var left = Line("EyePosition/LeftEyeLine");
         var right = Line("EyePosition/RightEyeLine");
         Assert.Equal(9, left.positionCount);

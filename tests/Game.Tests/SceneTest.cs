@@ -42,6 +42,15 @@ public abstract class SceneTest : IDisposable
         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = new CultureInfo("zh-CN");
     }
 
+    /// <summary>Runs work where ',' is the decimal separator (de-DE), then puts the culture back.</summary>
+    protected static void WithCommaDecimals(Action work)
+    {
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try { work(); }
+        finally { CultureInfo.CurrentCulture = culture; }
+    }
+
     /// <summary>The full path of a file in example/input.</summary>
     protected static string Input(string name)
     {
