@@ -308,14 +308,17 @@ public class SQSeverDataManager : UnitySingleton<SQSeverDataManager>
 
     /// <summary>
     /// Waits a frame at a time until the request is done, then, on the main thread, maps the
-    /// reply and hands it on, or shows the failure.
+    /// reply and hands it on, or shows the failure. It waits at least one frame, so a fast reply
+    /// is never handed on inside the request call, before the caller has set what the reply
+    /// depends on (getUserCheckListHistory).
     /// </summary>
     private IEnumerator WaitReply<T>(string action, Task<string> task, Action<T> onReply) where T : class
     {
-        while (!task.IsCompleted)
+        do
         {
             yield return null;
         }
+        while (!task.IsCompleted);
         try
         {
             T reply = null;
