@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// </summary>
 public class HintTextController : UnitySingleton<HintTextController>
 {
-    // Expects: loadingImage (shown while waiting), hintText (the hint message; its object is shown for hintTime seconds).
+    // loadingImage is shown while a request is pending, hintText's object for hintTime seconds.
     public GameObject loadingImage;
     public Text hintText;
     public float hintTime = 2f;

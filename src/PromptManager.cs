@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// </summary>
 public class PromptManager : UnitySingleton<PromptManager>
 {
-    // Expects: maxXunLianPrompt (the prompt panel, a child; this object stays active), promptText, closeBtn.
+    // The prompt panel is a child, so this object stays active while it is hidden.
     public GameObject maxXunLianPrompt;
     public Text promptText;
     public Button closeBtn;

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class SetUserItemData : MonoBehaviour
 {
-    // Expects: FoldObj (folded panel), UnfoldObj (child "Unfold"), nameText, phoneText, startBtn, settingBtn, addBtn, infoBtn, recordBtn, unfoldBtn, foldBtn.
+    // UnfoldObj is the row's child "Unfold", the name UIUserListViewPage folds rows by.
     public GameObject FoldObj;
     public GameObject UnfoldObj;
     public Text nameText;

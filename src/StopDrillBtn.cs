@@ -7,7 +7,6 @@ using UnityEngine.UI;
 /// </summary>
 public class StopDrillBtn : MonoBehaviour
 {
-    // Expects: backBtn (the back/stop button, hidden until SetBackBtn).
     public static StopDrillBtn inst;
 
     public Button backBtn;

@@ -9,7 +9,6 @@ using UnityEngine.UI;
 /// </summary>
 public class TopListShow : MonoBehaviour
 {
-    // Expects: scoreGo/timeGo/ballGo/lifeGo (groups) with scoreText/timeText/ballText, lifeList (life icons, in order), rankListBtn.
     public static TopListShow inst;
 
     public GameObject scoreGo;

@@ -5,7 +5,6 @@ using UnityEngine;
 /// </summary>
 public class UIGamePage : MonoBehaviour
 {
-    // Expects: to sit on UserListPage/GamePage, with the sibling UserListPage/UserListViewPage.
     public static UIGamePage Instance;
 
     private void Awake()

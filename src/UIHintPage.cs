@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// </summary>
 public class UIHintPage : UnitySingleton<UIHintPage>
 {
-    // Expects: panel (the pop-up, a child; this object stays active), messageText, closeBtn.
+    // The pop-up is a child, so this object stays active while it is hidden.
     public GameObject panel;
     public Text messageText;
     public Button closeBtn;

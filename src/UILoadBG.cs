@@ -6,7 +6,6 @@ using UnityEngine.UI;
 /// </summary>
 public class UILoadBG : MonoBehaviour
 {
-    // Expects: BG (the background image).
     public static UILoadBG ins;
 
     public Image BG;

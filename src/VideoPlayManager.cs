@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class VideoPlayManager : MonoBehaviour
 {
-    // Expects: mediaPlayer (the page's MediaPlayer; looked up under this page if unset).
+    // The page's MediaPlayer; looked up under this page if unset.
     public MediaPlayer mediaPlayer;
 
     /// <summary>

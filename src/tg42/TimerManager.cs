@@ -15,7 +15,6 @@ namespace tg42
     /// </summary>
     public class TimerManager : MonoBehaviour
     {
-        // Expects: nothing (one in the scene).
         public static TimerManager inst;
 
         private readonly List<Timer> timers = new List<Timer>();
