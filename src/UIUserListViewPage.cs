@@ -17,7 +17,7 @@ public class UIUserListViewPage : MonoBehaviour
 
     /// <summary>
     /// Loops index playerObjs[i] for every i below this value, so Content must hold at least this
-    /// many children. The server requests pass a literal 6 that has to stay equal to it.
+    /// many children. The server requests ask for pages of this size.
     /// </summary>
     public static int MAXPAGECOUNT = 6;
     public static int CURPAGECOUNT = 1;
@@ -139,8 +139,8 @@ public class UIUserListViewPage : MonoBehaviour
     /// </summary>
     private void SetUIEvent()
     {
-        // Search always requests page 1 with six users per page, the same size as MAXPAGECOUNT.
-        queryBtn.onClick.AddListener(() => { OnQueryBtn(1, 6); });
+        // Search always requests page 1 with MAXPAGECOUNT users per page.
+        queryBtn.onClick.AddListener(() => { OnQueryBtn(1, (uint)MAXPAGECOUNT); });
         queryBackBtn.onClick.AddListener(OnQueryBackBtn);
         clearBtn.onClick.AddListener(OnReFreshBtn);
         lastBtn.onClick.AddListener(OnLastBtn);
@@ -148,7 +148,7 @@ public class UIUserListViewPage : MonoBehaviour
         reFreshBtn.onClick.AddListener(OnReFreshBtn);
         // Leaving the input field also runs the search, so pressing enter works like the query
         // button.
-        queryInput.onEndEdit.AddListener((string a) => { OnQueryBtn(1, 6); });
+        queryInput.onEndEdit.AddListener((string a) => { OnQueryBtn(1, (uint)MAXPAGECOUNT); });
         // The first load uses the page saved in DrillSettingData, so coming back to this screen
         // reopens the page the operator left.
         GetAllUserData(DrillSettingData.INSTANCE.SelPageIndex, queryInput.text);
@@ -1007,10 +1007,8 @@ public class UIUserListViewPage : MonoBehaviour
     private void GetAllUserData(int curpagenum, string fuzzyquery)
     {
         PlayerDataObjActive();
-        // Page size 6 must stay equal to MAXPAGECOUNT, or the slot indexing and page count will
-        // disagree with the server.
         SQSeverDataManager.Instance.OnGetUserList(SQSeverDataManager.Instance.UserID, 
-            fuzzyquery, (uint)curpagenum, 6);
+            fuzzyquery, (uint)curpagenum, (uint)MAXPAGECOUNT);
     }
 
     /// <summary>
