@@ -230,16 +230,16 @@ namespace FruitSlice
                     // Reuses a pooled effect of this type. On a miss, a new one is created under
                     // the effect root, given its type and added to the pool so later calls can
                     // reuse it.
-                    GameObject obj = MyEffectManager.Instance.GeteffectFromPool(10);
-                    if (obj == null)
+                    GameObject effect = MyEffectManager.Instance.GeteffectFromPool(10);
+                    if (effect == null)
                     {
-                        obj = Instantiate(ResPoolManager.Instance.Effects[10]) as GameObject;
-                        obj.transform.parent = MyEffectManager.Instance.Go.transform;
-                        obj.AddComponent<Effect>().type = 10;
-                        MyEffectManager.Instance.effectPools[10].Add(obj);
+                        effect = Instantiate(ResPoolManager.Instance.Effects[10]);
+                        effect.transform.parent = MyEffectManager.Instance.Go.transform;
+                        effect.AddComponent<Effect>().type = 10;
+                        MyEffectManager.Instance.effectPools[10].Add(effect);
                     }
-                    obj.GetComponent<Effect>().OnActivated();
-                    obj.transform.position = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z);
+                    effect.GetComponent<Effect>().OnActivated();
+                    effect.transform.position = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z);
 
                     if (Config.lifeNum == 0)
                     {
@@ -256,16 +256,16 @@ namespace FruitSlice
                     // A flat 20 points, with the combo left unchanged.
                     Config.Score += 20;
                     DrillSettingData.INSTANCE.Score = Config.Score;
-                    GameObject obj = MyEffectManager.Instance.GeteffectFromPool(9);
-                    if (obj == null)
+                    GameObject effect = MyEffectManager.Instance.GeteffectFromPool(9);
+                    if (effect == null)
                     {
-                        obj = Instantiate(ResPoolManager.Instance.Effects[9]) as GameObject;
-                        obj.transform.parent = MyEffectManager.Instance.Go.transform;
-                        obj.AddComponent<Effect>().type = 9;
-                        MyEffectManager.Instance.effectPools[9].Add(obj);
+                        effect = Instantiate(ResPoolManager.Instance.Effects[9]);
+                        effect.transform.parent = MyEffectManager.Instance.Go.transform;
+                        effect.AddComponent<Effect>().type = 9;
+                        MyEffectManager.Instance.effectPools[9].Add(effect);
                     }
-                    obj.GetComponent<Effect>().OnActivated();
-                    obj.transform.position = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z);
+                    effect.GetComponent<Effect>().OnActivated();
+                    effect.transform.position = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z);
                 }
                 else
                 {
@@ -306,13 +306,13 @@ namespace FruitSlice
                     }
                     DrillSettingData.INSTANCE.Score = Config.Score;
                     // Searches every entry except the last to find the index. The index picks the
-                    // half-fruit effect and the pooled effect type num, which defaults to 1.
+                    // half-fruit effect and the pooled effect type, which defaults to 1.
                     for (int i = 0; i < ResPoolManager.Instance.fullFriuts.Count - 1; i++)
                     {
                         if (ResPoolManager.Instance.fullFriuts[i].name == result)//Apple(Clone)
                         {
                             HalfFruitManager.Instance.CreateEffect(i, other.transform);
-                            int num = 1;
+                            int effectType = 1;
                             // Besides the effect, some indices change game state. Index 11 sets
                             // CreateNum. Indices 20 and 21 set IsNormalSpeed to 2 or 1, each with
                             // a 10-second SpeedCd.
@@ -321,64 +321,64 @@ namespace FruitSlice
                                 case 0:
                                 case 3:
                                 case 9://"香梨", "青提", "猕猴桃
-                                    num = 1;
+                                    effectType = 1;
                                     break;
                                 case 8://"草莓"
-                                    num = 2;
+                                    effectType = 2;
                                     break;
                                 case 2:
                                 case 4:
                                 case 6://"菠萝", "橙子", "火龙果"
-                                    num = 3;
+                                    effectType = 3;
                                     break;
                                 case 16:
                                 case 17:
                                 case 18://"捣蛋2", "飞机", "捣蛋"
-                                    num = 4;
+                                    effectType = 4;
                                     break;
                                 case 1:
                                 case 12:
                                 case 19://"胡萝卜", "辣椒", "白菜"
-                                    num = 5;
+                                    effectType = 5;
                                     break;
                                 case 13:
                                 case 14:
                                 case 15://"扳手", "小扳手", "螺丝刀"
-                                    num = 6;
+                                    effectType = 6;
                                     break;
                                 case 5:
                                 case 7:
                                 case 10://"牛油果", "紫梨", "小番茄"
-                                    num = 7;
+                                    effectType = 7;
                                     break;
                                 case 11:
                                     Config.CreateNum = 1;
-                                    num = 5;
+                                    effectType = 5;
                                     break;
                                 case 20:
                                     Config.IsNormalSpeed = 2;
                                     Config.SpeedCd = 10f;
-                                    num = 8;
+                                    effectType = 8;
                                     break;
                                 case 21:
                                     Config.IsNormalSpeed = 1;
                                     Config.SpeedCd = 10f;
-                                    num = 8;
+                                    effectType = 8;
                                     break;
                                 default:
                                     break;
 
                             }
-                            GameObject obj = MyEffectManager.Instance.GeteffectFromPool(num);
-                            if (obj == null)
+                            GameObject effect = MyEffectManager.Instance.GeteffectFromPool(effectType);
+                            if (effect == null)
                             {
-                                obj = Instantiate(ResPoolManager.Instance.Effects[num]) as GameObject;
-                                obj.transform.parent = MyEffectManager.Instance.Go.transform;
-                                obj.AddComponent<Effect>().type = num;
-                                MyEffectManager.Instance.effectPools[num].Add(obj);
+                                effect = Instantiate(ResPoolManager.Instance.Effects[effectType]);
+                                effect.transform.parent = MyEffectManager.Instance.Go.transform;
+                                effect.AddComponent<Effect>().type = effectType;
+                                MyEffectManager.Instance.effectPools[effectType].Add(effect);
                             }
-                            obj.GetComponent<Effect>().OnActivated();
-                            obj.transform.position = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z);
+                            effect.GetComponent<Effect>().OnActivated();
+                            effect.transform.position = new Vector3(other.transform.position.x, other.transform.position.y, other.transform.position.z);
                             break;
                         }
                     }
