@@ -93,9 +93,9 @@ namespace FruitSlice
                 Vector3 pos = obj.skeletonJointPosition[14];
                 screenRighpos = mCamera.WorldToScreenPoint(new Vector3(-pos.x*20f, 20*(pos.y)-6, -5.89f));
                 rightWristPos = pos;
-                Vector3 headPos = obj.skeletonJointPosition[13];
+                Vector3 elbowPos = obj.skeletonJointPosition[13];
                 Vector3 rightShoulder = obj.skeletonJointPosition[16];
-                if (rightWristPos.y > headPos.y && isUp)
+                if (rightWristPos.y > elbowPos.y && isUp)
                 {
                     mouseDown = true;
                     firstMouseDown = true;
@@ -115,16 +115,16 @@ namespace FruitSlice
                 Vector3 pos = obj.skeletonJointPosition[7];
                 screenRighpos = mCamera.WorldToScreenPoint(new Vector3(-pos.x*20f, 20*(pos.y)-6, -5.89f));
                 rightWristPos = pos;
-                Vector3 headPos = obj.skeletonJointPosition[6];
+                Vector3 elbowPos = obj.skeletonJointPosition[6];
                 // On this side, press and release both compare against joint 6, so there is no
                 // band between them.
-                if (rightWristPos.y > headPos.y && isUp)
+                if (rightWristPos.y > elbowPos.y && isUp)
                 {
                     mouseDown = true;
                     firstMouseDown = true;
                     isUp = false;
                 }
-                if (rightWristPos.y < headPos.y && !isUp)
+                if (rightWristPos.y < elbowPos.y && !isUp)
                 {
                     mouseDown = false;
                     isUp = true;
