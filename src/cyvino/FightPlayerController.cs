@@ -85,7 +85,7 @@ namespace cyvino
             puPool = new List<GameObject> { madaxia_putong_sheji };
 
             // Attacks stay locked for the first half second of the fight.
-            attackCd = 0.5f;
+            attackCd = Constants.PLAYER_ATTACK_CD;
 
             RefreshBoold();
         }
@@ -258,7 +258,7 @@ namespace cyvino
         {
             // The cooldown resets when the coroutine starts, before any waits, so a second swipe
             // cannot come in during the 0.2 s thunder gap.
-            attackCd = 0.5f;
+            attackCd = Constants.PLAYER_ATTACK_CD;
 
             // 根据药粒类型播放特效
             PlayerData.PillType pt = mPlayerData.CostAttackPill();

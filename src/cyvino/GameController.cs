@@ -191,8 +191,8 @@ namespace cyvino
                             // 不在非出现状态，且不在游戏结束状态则继续前进
                             if (!IsGameOver)
                             {
-                                mapController.SetSplineFollowerSpeed(3);
-                                mCameraSplineFollower.followSpeed = 3;
+                                mapController.SetSplineFollowerSpeed(Constants.SPLINE_FOLLOWER_SPEED);
+                                mCameraSplineFollower.followSpeed = Constants.SPLINE_FOLLOWER_SPEED;
                             }
                             else
                             {
@@ -300,7 +300,7 @@ namespace cyvino
                 {
                     noPlayerMaxTm += Time.deltaTime;
                     //超时则游戏人物消失
-                    if (noPlayerMaxTm > 2)
+                    if (noPlayerMaxTm > Constants.NO_PLAYER_MAX_TIME)
                     {
                         IsCharacterMiss = true;
                     }
@@ -316,7 +316,7 @@ namespace cyvino
                     restartTm += Time.deltaTime;
                     // After a loss, a swipe counts only after more than 3 s of time where play is
                     // not paused and the user is present.
-                    if (restartTm > 3.0f && (mZEDGestureCheck.GetIsSwipeUp()))
+                    if (restartTm > Constants.RESTART_TIME && (mZEDGestureCheck.GetIsSwipeUp()))
                     {
                         ReStartGame();
                         restartTm = 0;
@@ -380,8 +380,8 @@ namespace cyvino
                 cameraTransform.localPosition = Vector3.zero;
                 cameraTransform.localEulerAngles = Vector3.zero;
                 // Map speed resumes at 3 only when a user is present.
-                mapController.SetSplineFollowerSpeed(isCharacterMiss ? 0 : 3);
-                mCameraSplineFollower.followSpeed = isCharacterMiss ? 0 : 3;
+                mapController.SetSplineFollowerSpeed(isCharacterMiss ? 0 : Constants.SPLINE_FOLLOWER_SPEED);
+                mCameraSplineFollower.followSpeed = isCharacterMiss ? 0 : Constants.SPLINE_FOLLOWER_SPEED;
             }
 
         }

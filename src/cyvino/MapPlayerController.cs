@@ -205,8 +205,7 @@ namespace cyvino
         {
             GameObject eff = GameObject.Find("PlayerEffect").transform.Find("eff_chidao_xueping").gameObject;
             PlayAudio(GameController.Instance.audios[(int)AudioType.pick]);
-            // Heals a fixed 50, the same amount as Constants.CURE_HP.
-            Cure(50);
+            Cure(Constants.CURE_HP);
             eff.SetActive(true);
             yield return new WaitForSeconds(1); ;
             eff.SetActive(false);
