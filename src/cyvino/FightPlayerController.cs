@@ -279,7 +279,7 @@ namespace cyvino
                         Debug.Log("加载特效出问题了！");
                         break;
                     }
-                    audioSource.PlayOneShot(GameController.Instance.audios[8]);
+                    audioSource.PlayOneShot(GameController.Instance.audios[(int)AudioType.huo]);
                     // Turning the effect off and on again restarts its particles even if it was
                     // already active.
                     eff1.SetActive(false);
@@ -293,7 +293,7 @@ namespace cyvino
                     }
                     else
                     {
-                        audioSource.PlayOneShot(GameController.Instance.audios[9]);
+                        audioSource.PlayOneShot(GameController.Instance.audios[(int)AudioType.lei]);
                         eff1.SetActive(false);
                         eff1.SetActive(true);
                     }
@@ -306,7 +306,7 @@ namespace cyvino
                         Debug.Log("加载特效出问题了！");
                         break;
                     }
-                    audioSource.PlayOneShot(GameController.Instance.audios[9]);
+                    audioSource.PlayOneShot(GameController.Instance.audios[(int)AudioType.lei]);
                     eff2.SetActive(false);
                     eff2.SetActive(true);
                     break;
@@ -317,7 +317,7 @@ namespace cyvino
                         Debug.Log("加载特效出问题了！");
                         break;
                     }
-                    audioSource.PlayOneShot(GameController.Instance.audios[10]);
+                    audioSource.PlayOneShot(GameController.Instance.audios[(int)AudioType.zise]);
                     eff1.SetActive(false);
                     eff1.SetActive(true);
                     break;
