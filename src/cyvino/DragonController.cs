@@ -176,8 +176,8 @@ namespace cyvino
 		public void RefreshBoold()
 		{
 			// The offset runs from -0.5 when HP is empty to 0 when HP is full. For example, 30/60
-			// gives -0.25. The float casts avoid integer division.
-			bloodMaterial.mainTextureOffset = new Vector2((float) -0.5 + (float) enemyData.CurHp / (float) enemyData.MaxHp * (float) 0.5, 0);
+			// gives -0.25. The float cast avoids integer division.
+			bloodMaterial.mainTextureOffset = new Vector2(-0.5f + enemyData.CurHp / (float) enemyData.MaxHp * 0.5f, 0);
 			bloodText.text                  = enemyData.CurHp + "/" + enemyData.MaxHp;
 		}
 
