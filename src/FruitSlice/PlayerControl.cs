@@ -122,7 +122,7 @@ namespace FruitSlice
         /// each arm sets one blade's rotation. The blades are hidden whenever the game is paused or
         /// over.
         /// </summary>
-        private void UseShoulder(ObjectDataSDK obj)
+        private void UseShoulder(ObjectDataSDK body)
         {
             if (Config.PuaseGame || Config.IsGameOver)
             {
@@ -134,7 +134,7 @@ namespace FruitSlice
             GameObjectTool.SetActiveSelf(left.gameObject, true);
             GameObjectTool.SetActiveSelf(right.gameObject, true);
             //头：3（0，1），脊椎中间4（2），左肩5（4），左肘6（6），左手7（8）,右肩12，右肘13，右手14
-            Vector3 headPosition = obj.skeletonJointPosition[3];
+            Vector3 headPosition = body.skeletonJointPosition[3];
             // Maps head x to rig x as -x*5 + 5.17. The rig only moves if the result is strictly
             // between 3.17 and 7.17, meaning head x is between -0.4 and 0.4. For example, head x
             // 0.2 gives 4.17. Outside this range the rig keeps its last position.
@@ -143,10 +143,10 @@ namespace FruitSlice
 
                 this.transform.position = new Vector3(-headPosition.x * 5f + 5.17f, this.transform.position.y, this.transform.position.z);
             }
-            Vector3 leftPosition = obj.skeletonJointPosition[6];
-            Vector3 rightPosition = obj.skeletonJointPosition[13];
-            Vector3 BodyleftPosition = obj.skeletonJointPosition[7];
-            Vector3 BodyRightPosition = obj.skeletonJointPosition[14];
+            Vector3 leftPosition = body.skeletonJointPosition[6];
+            Vector3 rightPosition = body.skeletonJointPosition[13];
+            Vector3 BodyleftPosition = body.skeletonJointPosition[7];
+            Vector3 BodyRightPosition = body.skeletonJointPosition[14];
             //计算左肩朝向
             Vector3 leftOrager = leftPosition - BodyleftPosition;
             leftTargetRotation = Quaternion.LookRotation(new Vector3(leftOrager.x, -leftOrager.y, leftOrager.z));

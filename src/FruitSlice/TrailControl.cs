@@ -79,7 +79,7 @@ namespace FruitSlice
         /// Turns wrist height into a press and release. isUp works as a latch, so one stroke starts
         /// per raise and holding the hand up does not restart it.
         /// </summary>
-        private void UseShoulder(sl.ObjectDataSDK obj)
+        private void UseShoulder(sl.ObjectDataSDK body)
         {
             if (Config.PuaseGame || Config.IsGameOver)
             {
@@ -90,11 +90,11 @@ namespace FruitSlice
                 // Joint 14 drives the trail. It is mirrored on x, scaled by 20, shifted down 6 on
                 // y and placed at a fixed z of -5.89. For example, (0.1, 0.5) becomes (-2, 4,
                 // -5.89).
-                Vector3 pos = obj.skeletonJointPosition[14];
+                Vector3 pos = body.skeletonJointPosition[14];
                 screenRighpos = mCamera.WorldToScreenPoint(new Vector3(-pos.x*20f, 20*(pos.y)-6, -5.89f));
                 rightWristPos = pos;
-                Vector3 elbowPos = obj.skeletonJointPosition[13];
-                Vector3 rightShoulder = obj.skeletonJointPosition[16];
+                Vector3 elbowPos = body.skeletonJointPosition[13];
+                Vector3 rightShoulder = body.skeletonJointPosition[16];
                 if (rightWristPos.y > elbowPos.y && isUp)
                 {
                     mouseDown = true;
@@ -112,10 +112,10 @@ namespace FruitSlice
             }
             else
             {
-                Vector3 pos = obj.skeletonJointPosition[7];
+                Vector3 pos = body.skeletonJointPosition[7];
                 screenRighpos = mCamera.WorldToScreenPoint(new Vector3(-pos.x*20f, 20*(pos.y)-6, -5.89f));
                 rightWristPos = pos;
-                Vector3 elbowPos = obj.skeletonJointPosition[6];
+                Vector3 elbowPos = body.skeletonJointPosition[6];
                 // On this side, press and release both compare against joint 6, so there is no
                 // band between them.
                 if (rightWristPos.y > elbowPos.y && isUp)
