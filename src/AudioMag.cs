@@ -6,7 +6,6 @@ using UnityEngine;
 /// </summary>
 public class AudioMag : MonoBehaviour
 {
-    // Expects: an AudioSource on the same object (added if missing).
     private static AudioMag ins;
     private AudioSource source;
 

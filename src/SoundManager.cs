@@ -6,6 +6,5 @@ using UnityEngine;
 /// </summary>
 public class SoundManager : UnitySingleton<SoundManager>
 {
-    // Expects: go (an object with an AudioSource).
     public GameObject go;
 }
