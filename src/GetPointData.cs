@@ -16,7 +16,7 @@ public class GetPointData : MonoBehaviour
     private string oStr = "";
     float t=0;
     Vector3 lastPos = Vector3.zero;
-    bool isWriter = false;
+    bool isWritten = false;
     // Start is called before the first frame update
     void Start()
     {
@@ -27,7 +27,7 @@ public class GetPointData : MonoBehaviour
     void Update()
     {
 
-        if (!isWriter)
+        if (!isWritten)
         {
 
             t += Time.deltaTime;
@@ -42,7 +42,7 @@ public class GetPointData : MonoBehaviour
                 // A failed write is tried again on the next tick.
                 if (oStr != "" && our.position == lastPos)
                 {
-                    isWriter = WriteData();
+                    isWritten = WriteData();
                 }
 
                 
